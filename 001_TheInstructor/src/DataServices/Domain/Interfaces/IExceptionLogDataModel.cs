@@ -1,0 +1,5 @@
+namespace DataServices.Domain.Interfaces;
+
+public interface IExceptionLogDataModel{
+    string ExceptionMessage { get; set; }
+}

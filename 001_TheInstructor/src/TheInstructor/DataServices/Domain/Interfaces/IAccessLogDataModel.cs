@@ -1,0 +1,7 @@
+namespace TheInstructor.DataServices.Domain.Interfaces;
+
+
+public interface IAccessLogDataModel
+{
+    string Username { get; set; }
+}

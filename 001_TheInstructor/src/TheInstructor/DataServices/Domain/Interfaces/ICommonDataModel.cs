@@ -1,0 +1,5 @@
+namespace TheInstructor.DataServices.Domain.Interfaces;
+public interface ICommonDataModel
+{
+    int Id { get; set; }
+}

@@ -1,0 +1,13 @@
+using System;
+using TheInstructor.DataServices.Domain;
+
+namespace Services.HelperClasses.CreateLessonHelpers
+{
+    public class DateTimeFromLessonAndTimeFetcher : IDateTimeFromLessonAndTimeFetcher
+    {
+        public DateTime GetDateTime(LessonDataModel lesson, TimeSpan endTime)
+        {
+            return lesson.StartDateTime.Date + endTime;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Services.HelperClasses
+{
+    public interface IInAppStoreListingOpener
+    {
+        /// <summary>
+        /// Opens this app's page in the platform store.
+        /// </summary>
+        void OpenStoreListing();
+    }
+}

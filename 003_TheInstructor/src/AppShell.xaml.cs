@@ -1,0 +1,18 @@
+namespace TheInstructor
+{
+    using TheInstructor.Helpers;
+    using TheInstructor.Views;
+    using Xamarin.Forms;
+
+    public partial class AppShell : global::Xamarin.Forms.Shell
+    {
+        /// <summary>
+        /// Flyout items, styles and routes are all declared in AppShell.xaml.
+        /// </summary>
+        public AppShell()
+        {
+            // Must run first; it builds the flyout and resolves its StaticResource styles.
+            InitializeComponent();
+        }
+    }
+}

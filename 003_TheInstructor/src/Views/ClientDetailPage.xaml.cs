@@ -1,0 +1,19 @@
+using TheInstructor.Services;
+using TheInstructor.ViewModels;
+using TheInstructor.Views.DayViews;
+using Xamarin.Forms;
+
+namespace TheInstructor.Views
+{
+    public partial class ClientDetailPage : ContentPage
+    {
+       /// <summary>
+       /// BindingContext is never set here; callers must supply a ClientDetailTabbedViewModel.
+       /// </summary>
+       public ClientDetailPage()
+	    {
+            InitializeComponent();
+
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using TheInstructor.LocalisationResources;
+using TheInstructor.Resources.Languages;
+
+namespace TheInstructor.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SettingsPage : ContentPage
+    {
+        public SettingsPage()
+        {
+            InitializeComponent();
+        }
+
+        private void Button_Clicked(object sender, EventArgs e)
+        {
+            // Only the two-letter code is compared, so any French variant such as fr-CA switches
+            // to British English.
+            if (AppResources.Culture.TwoLetterISOLanguageName.Equals("fr", StringComparison.InvariantCultureIgnoreCase))
+            {
+                var culture = new System.Globalization.CultureInfo("en-GB");
+                LocalizationResourceManager.Instance.SetCulture(culture);
+            }
+            else
+            {
+                // Every other language, English included, goes to French, so repeated taps
+                // alternate between the two.
+                var culture = new System.Globalization.CultureInfo("fr-FR");
+                LocalizationResourceManager.Instance.SetCulture(culture);
+            };
+        }
+    }
+}
