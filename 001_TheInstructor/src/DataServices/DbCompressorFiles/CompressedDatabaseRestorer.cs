@@ -36,10 +36,9 @@ public class CompressedDatabaseRestorer : ICompressedDatabaseRestorer
         {
             return JsonConvert.DeserializeObject<byte[]>(json);
         }
-        catch (JsonSerializationException)
+        catch (JsonException)
         {
-            // Only serialization errors are mapped to ArgumentException. Other Json.NET failures,
-            // such as JsonReaderException, pass through unchanged.
+            // Json.NET's reader and serialization errors alike are mapped to ArgumentException.
             throw new ArgumentException("Invalid JSON format or unable to deserialize the byte array.");
         }
     }
