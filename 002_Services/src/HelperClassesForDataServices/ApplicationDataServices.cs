@@ -31,8 +31,8 @@ namespace Services.HelperClassesForDataServices
                 UserAccountStartDate = DateTime.UtcNow,
             };
 
-            var insertId = await _repo.Insert(application);
-            var data = await _repo.Get(insertId);
+            await _repo.Insert(application);
+            var data = await _repo.Get(application.Id);
             return data;
         }
 
