@@ -1,10 +1,10 @@
 using DataServices.DbCompressorFiles;
-using TheInstructor.Services.HelperClasses;
-using TheInstructor.Services.HelperClasses.CreateLessonHelpers;
-using TheInstructor.Services.HelperClasses.Firebase;
-using TheInstructor.Services.HelperClasses.InAppBillingHelpers;
-using TheInstructor.Services.HelperClasses.PermissionsHelpers;
-using TheInstructor.Services.HelperClassesForDataServices;
+using Services.HelperClasses;
+using Services.HelperClasses.CreateLessonHelpers;
+using Services.HelperClasses.Firebase;
+using Services.HelperClasses.InAppBillingHelpers;
+using Services.HelperClasses.PermissionsHelpers;
+using Services.HelperClassesForDataServices;
 using TheInstructor.ViewModels;
 using Xamarin.Forms;
 

@@ -1,7 +1,5 @@
 using TheInstructor.Helpers;
 using TheInstructor.Views;
-using DataServices.ApplicationInfo;
-using DataServices.OperationDays;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
@@ -10,10 +8,7 @@ using System;
 using Services.HelperClasses.Firebase;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Services.HelperClasses.LiteDb;
-using LiteDB;
 using Services;
-using DataServices.Organisation;
 using DataServices;
 
 namespace TheInstructor

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Core;
 using DataServices.Domain;
 using Xamarin.Forms;
 
@@ -18,17 +17,17 @@ namespace TheInstructor.ViewModels
         /// Services are obtained from the factory when the view model is constructed. Every
         /// instance therefore gets its own trackers, calculator, repository and note fetcher.
         /// </summary>
-        private readonly Services.HelperClasses.IErrorTracker _errorTracker = Core.Factory.ErrorTracker();
-        private readonly Services.HelperClasses.IEventTracker _eventTracker = Core.Factory.EventTracker();
+        private readonly Services.HelperClasses.IErrorTracker _errorTracker = TheInstructor.Factory.ErrorTracker();
+        private readonly Services.HelperClasses.IEventTracker _eventTracker = TheInstructor.Factory.EventTracker();
 
         private readonly Services.HelperClasses.IProgressReportPercentageCalculator _percentageCalculator =
-            Core.Factory.ProgressReportPercentageCalculator();
+            TheInstructor.Factory.ProgressReportPercentageCalculator();
 
         private readonly Services.HelperClassesForDataServices.IProgressReportsServices _repository =
-            Core.Factory.ProgressReportServices();
+            TheInstructor.Factory.ProgressReportServices();
 
         private readonly Services.HelperClasses.ISectionNoteFetcher _sectionNoteFetcher =
-            Core.Factory.SectionNoteFetcher();
+            TheInstructor.Factory.SectionNoteFetcher();
 
         private int _studentId;
         private ProgressReport _progressReport;

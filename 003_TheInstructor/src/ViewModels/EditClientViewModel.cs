@@ -1,7 +1,7 @@
 using System;
 using TheInstructor.DataServices.Domain;
-using TheInstructor.Services.HelperClasses;
-using TheInstructor.Services.HelperClassesForDataServices;
+using Services.HelperClasses;
+using Services.HelperClassesForDataServices;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using TheInstructor.Services.HelperClasses;
-using TheInstructor.Services.HelperClasses.Firebase;
+using Services.HelperClasses;
+using Services.HelperClasses.Firebase;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

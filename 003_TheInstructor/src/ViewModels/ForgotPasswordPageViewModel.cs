@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Input;
-using TheInstructor.Services.HelperClasses;
-using TheInstructor.Services.HelperClasses.Firebase;
+using Services.HelperClasses;
+using Services.HelperClasses.Firebase;
 using TheInstructor.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using TheInstructor.Services.HelperClasses;
+using Services.HelperClasses;
 
 namespace TheInstructor.ViewModels
 {

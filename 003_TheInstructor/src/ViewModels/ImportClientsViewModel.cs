@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TheInstructor.DataServices.Domain;
-using TheInstructor.Services.HelperClasses;
-using TheInstructor.Services.HelperClassesForDataServices;
+using Services.HelperClasses;
+using Services.HelperClassesForDataServices;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -6,7 +6,6 @@ using Syncfusion.SfSchedule.XForms;
 using TheInstructor.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace TheInstructor.Views

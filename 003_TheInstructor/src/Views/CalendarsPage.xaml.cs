@@ -1,4 +1,3 @@
-using TheInstructor.Models;
 using TheInstructor.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
-using TheInstructor.Services;
+using Services;
 using TheInstructor.ViewModels;
-using TheInstructor.Views.DayViews;
 using Xamarin.Forms;
 
 namespace TheInstructor.Views

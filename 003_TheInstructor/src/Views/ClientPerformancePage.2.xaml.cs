@@ -1,11 +1,9 @@
 using System.ComponentModel;
-using Syncfusion.XForms.Schedule;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace TheInstructor.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ClientPerformancePage : ContentPage
     {
         /// <summary>

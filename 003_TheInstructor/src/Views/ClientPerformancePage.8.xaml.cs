@@ -1,5 +1,4 @@
 using TheInstructor.ViewModels;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,3 @@
-using DataServices.Service;
-using Models.ViewModel;
 using Services;
 
 using Syncfusion.SfSchedule.XForms;
@@ -10,12 +8,6 @@ using Xamarin.Forms.Xaml;
 namespace TheInstructor.Views {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ClientPerformancePage : ContentPage {
-		/// <summary>
-		/// Any page logic must come after InitializeComponent, which builds the XAML elements.
-		/// </summary>
-		public ClientPerformancePage() {
-			InitializeComponent();
-		}
 
 	}
 }

@@ -1,8 +1,6 @@
 using System;
 using TheInstructor.ViewModels;
-using TheInstructor.ViewModels.Abstract;
 using TheInstructor.DataServices.Domain;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using Syncfusion.SfSchedule.XForms;
 

@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TheInstructor.LocalisationResources;
 using TheInstructor.Resources.Languages;
 
 namespace TheInstructor.Views

@@ -17,4 +17,6 @@ public class ProgressReportSectionNote
     /// spelling exactly.
     /// </summary>
     public String SectionName { get; set; }
+    public DateTime DateTimeCreated { get; set; }
+    public int SemesterId { get; set; }
 }

@@ -1,6 +1,5 @@
 using DataServices.Domain;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Threading.Tasks;
 
 namespace DataServices.Repositories

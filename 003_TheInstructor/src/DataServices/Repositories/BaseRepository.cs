@@ -1,0 +1,6 @@
+namespace DataServices.Repositories
+{
+    public abstract class BaseRepository
+    {
+    }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Globalization;
+using System.Windows.Input;
+using Xamarin.Forms;
+
+namespace TheInstructor.Views
+{
+    /// <summary>
+    /// A progress-report section: its note (Title, shown when DisplayAndAllowSelection is true),
+    /// a button that runs PerformCommand to add a note, and four check boxes over skill scores.
+    /// Each score is marked in two steps of 5: an odd box ticks the first half (0 or 5), the even
+    /// box after it the second (5 or 10).
+    /// </summary>
+    public class VerticalStackLayoutWithCheckboxes : StackLayout
+    {
+        public static readonly BindableProperty TitleProperty =
+            BindableProperty.Create(nameof(Title), typeof(string), typeof(VerticalStackLayoutWithCheckboxes));
+
+        public static readonly BindableProperty DisplayAndAllowSelectionProperty =
+            BindableProperty.Create(nameof(DisplayAndAllowSelection), typeof(bool), typeof(VerticalStackLayoutWithCheckboxes), false);
+
+        public static readonly BindableProperty PerformCommandProperty =
+            BindableProperty.Create(nameof(PerformCommand), typeof(ICommand), typeof(VerticalStackLayoutWithCheckboxes));
+
+        public static readonly BindableProperty Checkbox1ValueProperty = ScoreProperty(nameof(Checkbox1Value));
+        public static readonly BindableProperty Checkbox2ValueProperty = ScoreProperty(nameof(Checkbox2Value));
+        public static readonly BindableProperty Checkbox3ValueProperty = ScoreProperty(nameof(Checkbox3Value));
+        public static readonly BindableProperty Checkbox4ValueProperty = ScoreProperty(nameof(Checkbox4Value));
+
+        public VerticalStackLayoutWithCheckboxes()
+        {
+            var note = new Label();
+            note.SetBinding(Label.TextProperty, new Binding(nameof(Title), source: this));
+            note.SetBinding(IsVisibleProperty, new Binding(nameof(DisplayAndAllowSelection), source: this));
+            Children.Add(note);
+
+            var addNoteButton = new Button { Text = "Add note" };
+            addNoteButton.SetBinding(Button.CommandProperty, new Binding(nameof(PerformCommand), source: this));
+            Children.Add(addNoteButton);
+
+            Children.Add(CheckBoxFor(nameof(Checkbox1Value), 5));
+            Children.Add(CheckBoxFor(nameof(Checkbox2Value), 10));
+            Children.Add(CheckBoxFor(nameof(Checkbox3Value), 5));
+            Children.Add(CheckBoxFor(nameof(Checkbox4Value), 10));
+        }
+
+        public string Title
+        {
+            get => (string)GetValue(TitleProperty);
+            set => SetValue(TitleProperty, value);
+        }
+
+        public bool DisplayAndAllowSelection
+        {
+            get => (bool)GetValue(DisplayAndAllowSelectionProperty);
+            set => SetValue(DisplayAndAllowSelectionProperty, value);
+        }
+
+        public ICommand PerformCommand
+        {
+            get => (ICommand)GetValue(PerformCommandProperty);
+            set => SetValue(PerformCommandProperty, value);
+        }
+
+        public int Checkbox1Value
+        {
+            get => (int)GetValue(Checkbox1ValueProperty);
+            set => SetValue(Checkbox1ValueProperty, value);
+        }
+
+        public int Checkbox2Value
+        {
+            get => (int)GetValue(Checkbox2ValueProperty);
+            set => SetValue(Checkbox2ValueProperty, value);
+        }
+
+        public int Checkbox3Value
+        {
+            get => (int)GetValue(Checkbox3ValueProperty);
+            set => SetValue(Checkbox3ValueProperty, value);
+        }
+
+        public int Checkbox4Value
+        {
+            get => (int)GetValue(Checkbox4ValueProperty);
+            set => SetValue(Checkbox4ValueProperty, value);
+        }
+
+        private static BindableProperty ScoreProperty(string name) =>
+            BindableProperty.Create(name, typeof(int), typeof(VerticalStackLayoutWithCheckboxes), 0, BindingMode.TwoWay);
+
+        private CheckBox CheckBoxFor(string scoreName, int tickedScore)
+        {
+            var box = new CheckBox();
+            box.SetBinding(CheckBox.IsCheckedProperty,
+                new Binding(scoreName, BindingMode.TwoWay, new ScoreStepConverter(tickedScore), source: this));
+            return box;
+        }
+
+        /// <summary>
+        /// A box is ticked once the score reaches its step; ticking gives the step, unticking the
+        /// step below it.
+        /// </summary>
+        private class ScoreStepConverter : IValueConverter
+        {
+            private readonly int _tickedScore;
+
+            public ScoreStepConverter(int tickedScore) => _tickedScore = tickedScore;
+
+            public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+                value is int score && score >= _tickedScore;
+
+            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
+                value is true ? _tickedScore : _tickedScore - 5;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+// The host's part, as the Android start does it: the platform on, the app made and started; then
+// it prints what the phone would show.
+using System;
+using System.Linq;
+using FormsStandIn;
+using TheInstructor;
+using TheInstructor.Views;
+using Xamarin.Forms;
+
+PhonePlatform.Init();
+var app = new App();
+PhonePlatform.LoadApplication(app);
+app.SendStart();
+
+var master = (FlyoutPageMaster)((NavigationPage)app.MainPage).CurrentPage;
+var bookings = (TabbedPage)((NavigationPage)master.Detail).CurrentPage;
+Console.WriteLine($"Main page: {master.GetType().Name}, showing {bookings.Title}: " +
+                  string.Join(", ", bookings.Children.Select(tab => tab.Title)));
+Console.WriteLine("Menu:");
+foreach (FlyoutPageMasterFlyoutMenuItem item in ((FlyoutPageFlyout)master.Flyout).listView.ItemsSource)
+    Console.WriteLine($"  {item.Title}");

@@ -1,0 +1,64 @@
+using Microsoft.AppCenter;
+using Microsoft.AppCenter.Crashes;
+using TheInstructor.DataServices;
+using TheInstructor.DataServices.Domain;
+using TheInstructor.DataServices.Repositories;
+using TheInstructor.Helpers;
+using TheInstructor.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TheInstructor.Tests;
+
+public class AppStartTests
+{
+    [Fact]
+    public async Task J1_start_makes_the_tables_and_the_application_record_refuses_the_licence_and_shows_the_menu()
+    {
+        var app = Phone.Start();
+
+        var tables = await SQLiteHelper.GetConnection().QueryScalarsAsync<string>("select name from sqlite_master where type = 'table'");
+        Assert.Contains("ClientDataModel", tables);
+        Assert.Contains("ProgressReportSectionNote", tables);
+        await Phone.Until(() => new Repository<ApplicationDataModel>().GetMany().Result
+            .Any(x => x.ApplicationName == "com.belrara.drivinginstructormanager" && x.UserAccountStartDate != null), "application record");
+        await Phone.Until(() => { lock (Crashes.Errors) return Crashes.Errors.Any(e => e.Message.Contains("licence key refused")); }, "licence refusal tracked");
+        Assert.Contains(typeof(Crashes), AppCenter.Services);
+
+        var master = Assert.IsType<FlyoutPageMaster>(Phone.Top);
+        var bookings = Assert.IsType<CalendarTabbedPage>(((NavigationPage)master.Detail).CurrentPage);
+        Assert.Equal(new[] { "Lessons", "Diary" }, bookings.Children.Select(tab => tab.Title));
+
+        Settings.Theme = 2;
+        app.SendSleep();
+        app.SendResume();
+        Assert.Equal(OSAppTheme.Dark, app.UserAppTheme);
+        Settings.Theme = 0;
+        app.SendSleep();
+        Assert.Equal(OSAppTheme.Unspecified, app.UserAppTheme);
+    }
+
+    [Fact]
+    public async Task J2_each_menu_entry_opens_its_page()
+    {
+        Phone.Start();
+        var master = (FlyoutPageMaster)Phone.Top;
+        var menu = ((FlyoutPageFlyout)master.Flyout).listView;
+        var expected = new Dictionary<string, Type>
+        {
+            ["Bookings"] = typeof(CalendarTabbedPage), ["Students"] = typeof(ClientsPage),
+            ["Dashboard"] = typeof(DashboardTabbedPage), ["Backup and Restore"] = typeof(BackupRestorePage),
+            ["Share with a Friend"] = typeof(ShareAppPage), ["Send us Feedback"] = typeof(FeedbackPage),
+            ["Terms of Use"] = typeof(TandcPage), ["Unsubscribe"] = typeof(UnsubscribePage),
+        };
+
+        var items = ((IEnumerable<FlyoutPageMasterFlyoutMenuItem>)menu.ItemsSource).ToList();
+        Assert.Equal(expected.Keys, items.Select(item => item.Title));
+        foreach (var item in items)
+        {
+            menu.SelectedItem = item;
+            await Phone.Until(() => Phone.Top.GetType() == expected[item.Title], item.Title + " page");
+            await Phone.Navigation.PopAsync();
+        }
+    }
+}
