@@ -3,11 +3,20 @@
 using System;
 using System.Linq;
 using FormsStandIn;
+using Services.HelperClasses;
+using Services.HelperClasses.Firebase;
+using Services.HelperClasses.InAppBillingHelpers;
+using TheInstructor.Droid.Dependencies;
 using TheInstructor;
 using TheInstructor.Views;
 using Xamarin.Forms;
 
 PhonePlatform.Init();
+DependencyService.Register<IAuth, Auth>();
+DependencyService.Register<IFirestore, FireStore>();
+DependencyService.Register<IProductIdFetcher, ProductIdFetcher>();
+DependencyService.Register<IPurchaseFinalizer, PurchaseFinalizer>();
+DependencyService.Register<IAppIdentifierFetcher, AppIdentifierFetcher>();
 var app = new App();
 PhonePlatform.LoadApplication(app);
 app.SendStart();

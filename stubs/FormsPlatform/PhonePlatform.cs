@@ -58,7 +58,9 @@ namespace FormsStandIn
             };
             application.PropertyChanged += (sender, e) =>
             {
-                if (e.PropertyName == nameof(Application.MainPage)) application.MainPage?.SendAppearing();
+                if (e.PropertyName != nameof(Application.MainPage) || application.MainPage == null) return;
+                ShowTree(application.MainPage);
+                application.MainPage.SendAppearing();
             };
             foreach (var page in ((IElementController)application).LogicalChildren)
                 ShowTree(page);

@@ -1,4 +1,8 @@
 using FormsStandIn;
+using Services.HelperClasses;
+using Services.HelperClasses.Firebase;
+using Services.HelperClasses.InAppBillingHelpers;
+using TheInstructor.Droid.Dependencies;
 using Xamarin.Forms;
 using Xunit;
 
@@ -10,7 +14,14 @@ internal static class Phone
     public static App Start()
     {
         PhonePlatform.Init();
+        // The Android start registers the platform's classes, as MainActivity does.
+        DependencyService.Register<IAuth, Auth>();
+        DependencyService.Register<IFirestore, FireStore>();
+        DependencyService.Register<IProductIdFetcher, ProductIdFetcher>();
+        DependencyService.Register<IPurchaseFinalizer, PurchaseFinalizer>();
+        DependencyService.Register<IAppIdentifierFetcher, AppIdentifierFetcher>();
         PhonePlatform.Answer = alert => true;
+        lock (PhonePlatform.Alerts) PhonePlatform.Alerts.Clear();
         var app = new App();
         PhonePlatform.LoadApplication(app);
         app.SendStart();
@@ -20,6 +31,15 @@ internal static class Phone
     public static NavigationPage Navigation => (NavigationPage)Application.Current.MainPage;
 
     public static Page Top => Navigation.CurrentPage;
+
+    /// <summary>Opens a menu entry as the user does and returns the page it shows.</summary>
+    public static async Task<T> OpenFromMenu<T>(string title) where T : Page
+    {
+        var menu = ((Views.FlyoutPageFlyout)((Views.FlyoutPageMaster)Navigation.RootPage).Flyout).listView;
+        menu.SelectedItem = ((IEnumerable<Views.FlyoutPageMasterFlyoutMenuItem>)menu.ItemsSource).Single(item => item.Title == title);
+        await Until(() => Top is T, title);
+        return (T)Top;
+    }
 
     /// <summary>Waits until the condition holds, as a user waits for the screen to settle.</summary>
     public static async Task Until(Func<bool> condition, string what)

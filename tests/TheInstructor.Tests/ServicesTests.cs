@@ -91,6 +91,8 @@ public class ServicesTests
             await applicationData.Save(record);
             CrossInAppBilling.RecordPurchase("monthly_subscription");
             Assert.True(await checker.SubscriptionCheckNotRequiredOrInTrialPeriod());
+            // A purchase found moves the next check 30 days on.
+            await Phone.Until(() => applicationData.GetSubscriptionNextCheckDate().Result > DateTime.Now.AddDays(29), "renew date moved on");
         }
         finally
         {

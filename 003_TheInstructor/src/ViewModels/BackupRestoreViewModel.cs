@@ -31,6 +31,7 @@ namespace TheInstructor.ViewModels
             BackupClick = new Command(BackupDatabase);
             RestoreClick = new Command(RestoreDatabase);
             IsBusyVisible = false;
+            CheckTrialPeriod();
         }
 
         /// <summary>
