@@ -98,6 +98,17 @@ namespace FormsStandIn
                     SwitchesOn(tabs, nameof(TabbedPage.CurrentPage), () => tabs.CurrentPage);
                     break;
                 case FlyoutPage flyout:
+                    // Its menu and its detail are on screen with it.
+                    flyout.Appearing += (sender, e) =>
+                    {
+                        flyout.Flyout?.SendAppearing();
+                        flyout.Detail?.SendAppearing();
+                    };
+                    flyout.Disappearing += (sender, e) =>
+                    {
+                        flyout.Flyout?.SendDisappearing();
+                        flyout.Detail?.SendDisappearing();
+                    };
                     SwitchesOn(flyout, nameof(FlyoutPage.Detail), () => flyout.Detail);
                     break;
             }

@@ -28,6 +28,14 @@ internal static class Phone
         return app;
     }
 
+    /// <summary>Starts the app on an empty database, as after a fresh install.</summary>
+    public static async Task<App> StartClean()
+    {
+        await TheInstructor.DataServices.SQLiteHelper.Init();
+        await TheInstructor.DataServices.SQLiteHelper.DeleteDatbaseTables();
+        return Start();
+    }
+
     public static NavigationPage Navigation => (NavigationPage)Application.Current.MainPage;
 
     public static Page Top => Navigation.CurrentPage;

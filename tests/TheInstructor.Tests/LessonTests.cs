@@ -1,0 +1,123 @@
+using Services.HelperClassesForDataServices;
+using Syncfusion.SfSchedule.XForms;
+using TheInstructor.DataServices.Domain;
+using TheInstructor.ViewModels;
+using TheInstructor.Views;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TheInstructor.Tests;
+
+public class LessonTests
+{
+    private static async Task<ClientDataModel> Student(string name, string phone)
+    {
+        var student = new ClientDataModel { FirstName = name, PhoneNumber = phone, Address = name + " Street" };
+        await new ClientsServices().Save(student);
+        return student;
+    }
+
+    private static async Task<LessonDataModel> Lesson(ClientDataModel student, DateTime start, double hours = 1, double price = 30)
+    {
+        var lesson = new LessonDataModel { StudentId = student.Id, StudentName = student.FirstName, StudentAddress = student.Address,
+            StartDateTime = start, EndDateTime = start.AddHours(hours), Price = price };
+        await new LessonsServices().Save(lesson);
+        return lesson;
+    }
+
+    private static CalendarTabbedPage Bookings() =>
+        (CalendarTabbedPage)((NavigationPage)((FlyoutPageMaster)Phone.Navigation.RootPage).Detail).RootPage;
+
+    private static bool Composed(string phone, string text)
+    {
+        lock (Sms.Composed) return Sms.Composed.Any(m => m.Recipients.Contains(phone) && m.Body.Contains(text));
+    }
+
+    [Fact]
+    public async Task J3_lessons_tab_lists_the_next_24_hours_sorted_sends_reminders_and_opens_lessons()
+    {
+        await Phone.StartClean();
+        var lessons = ((CalendarTabbedPageViewModel)Bookings().BindingContext).UpcomingJobsViewModel;
+        await Phone.Until(() => lessons.DisplayInstructions == "Please go to the students section to add or import your students", "instructions");
+        Assert.Equal("You have no lessons in next 24 hours", lessons.DisplayMessage);
+        Assert.False(lessons.ShowAddLessonButton);
+        lessons.ImportStudentsCommand.Execute(null);
+        await Phone.Until(() => Phone.Top is ImportClientsPage, "import page");
+        await Phone.Navigation.PopAsync();
+
+        var ann = await Student("Ann", "0711");
+        var later = await Lesson(ann, DateTime.Now.AddHours(5));
+        var soon = await Lesson(ann, DateTime.Now.AddHours(2));
+        await Lesson(ann, DateTime.Now.AddHours(30));
+        lessons.LoadLessonsCommand.Execute(null);
+        await Phone.Until(() => lessons.Lessons.Count == 2 && lessons.ShowAddLessonButton, "two lessons");
+        Assert.Equal(new[] { soon.Id, later.Id }, lessons.Lessons.Select(x => x.Id));
+        Assert.Equal("Lessons in next 24 hours", lessons.DisplayMessage);
+        Assert.False(lessons.DisplayInstructionVisible);
+
+        lessons.LessonItemTapped.Execute(lessons.Lessons[0]);
+        await Phone.Until(() => Composed("0711", $"Hi Ann, this is a reminder that you have a driving lesson on {soon.StartDateTime:ddd dd-MMM} at {soon.StartDateTime:h:mm tt} for 1 hour"), "reminder SMS");
+
+        lessons.LessonOpenTapped.Execute(lessons.Lessons[0]);
+        await Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
+        Assert.Equal("Edit Lesson", ((CreateLessonViewModel)Phone.Top.BindingContext).SaveOrUpdateTitle);
+        await Phone.Navigation.PopAsync();
+
+        lessons.AddLessonCommand.Execute(null);
+        await Phone.Until(() => Phone.Top is CreateLessonPage, "new lesson page");
+        Assert.Equal("Add Lesson", ((CreateLessonViewModel)Phone.Top.BindingContext).SaveOrUpdateTitle);
+    }
+
+    [Fact]
+    public async Task J4_diary_shows_future_lessons_creates_on_empty_cells_opens_and_reschedules_by_drop()
+    {
+        await Phone.StartClean();
+        var ann = await Student("Ann", "0721");
+        var day = DateTime.Today.AddDays(3);
+        var booked = await Lesson(ann, day.AddHours(10));
+        var other = await Lesson(ann, day.AddHours(14));
+        await Lesson(ann, DateTime.Now.AddDays(-2));
+        var bookings = Bookings();
+        var diary = ((CalendarTabbedPageViewModel)bookings.BindingContext).CalendarViewModel;
+        var schedule = ((CalendarsPage)bookings.Children[1]).Schedule;
+        await diary.SetLessonListAndSetSchedular();
+
+        Assert.Equal(new[] { booked.Id.ToString(), other.Id.ToString() }, schedule.DataSource.Select(a => a.Notes).OrderBy(n => n));
+        var appointment = schedule.DataSource.Single(a => a.Notes == booked.Id.ToString());
+        Assert.Equal("Ann", appointment.Subject);
+
+        diary.ChangeToMonthViewCommand.Execute(null);
+        Assert.Equal(ScheduleView.MonthView, schedule.ScheduleView);
+        Assert.True(diary.WeekButtonVisible && !diary.MonthButtonVisible);
+        schedule.RaiseCellTapped(day.AddHours(16));
+        diary.ChangeToWeekViewCommand.Execute(null);
+        Assert.Equal(ScheduleView.WeekView, schedule.ScheduleView);
+        Assert.IsType<FlyoutPageMaster>(Phone.Top);
+
+        schedule.RaiseCellTapped(DateTime.Today.AddDays(-1).AddHours(9));
+        Assert.Equal("Lesson cannot be created in the past", await Phone.Alert("Try Again"));
+        schedule.RaiseCellTapped(day.AddHours(16));
+        await Phone.Until(() => Phone.Top is CreateLessonPage, "new lesson page");
+        var created = (CreateLessonViewModel)Phone.Top.BindingContext;
+        Assert.Equal(day, created.StartDate);
+        Assert.Equal(TimeSpan.FromHours(16), created.StartTime);
+        await Phone.Navigation.PopAsync();
+
+        schedule.RaiseCellTapped(day.AddHours(10), appointment);
+        await Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
+        Assert.Equal(booked.Id, ((CreateLessonViewModel)Phone.Top.BindingContext).Lesson.Id);
+        await Phone.Navigation.PopAsync();
+
+        var clash = schedule.RaiseAppointmentDrop(appointment, day.AddHours(14).AddMinutes(30));
+        Assert.StartsWith("There is a conflict with another lesson for Ann", await Phone.Alert("Lesson not created"));
+        Assert.True(clash.Cancel);
+        Assert.Equal(day.AddHours(10), (await new LessonsServices().Get(booked.Id)).StartDateTime);
+
+        var moved = schedule.RaiseAppointmentDrop(appointment, day.AddHours(12));
+        await Phone.Until(() => new LessonsServices().Get(booked.Id).Result.StartDateTime == day.AddHours(12), "lesson moved");
+        Assert.False(moved.Cancel);
+        Assert.Equal(day.AddHours(13), (await new LessonsServices().Get(booked.Id)).EndDateTime);
+        await Phone.Until(() => Composed("0721", $"Hi Ann, your lesson has been Updated. It will be on {day.AddHours(12):dd-MMM} 12:00 PM for 1 hour"), "changed-lesson SMS");
+    }
+}
