@@ -100,7 +100,7 @@ public class LessonTests
         schedule.RaiseCellTapped(day.AddHours(16));
         await Phone.Until(() => Phone.Top is CreateLessonPage, "new lesson page");
         var created = (CreateLessonViewModel)Phone.Top.BindingContext;
-        Assert.Equal(day, created.StartDate);
+        Assert.Equal(day.AddHours(16), created.StartDate);
         Assert.Equal(TimeSpan.FromHours(16), created.StartTime);
         await Phone.Navigation.PopAsync();
 
@@ -120,4 +120,82 @@ public class LessonTests
         Assert.Equal(day.AddHours(13), (await new LessonsServices().Get(booked.Id)).EndDateTime);
         await Phone.Until(() => Composed("0721", $"Hi Ann, your lesson has been Updated. It will be on {day.AddHours(12):dd-MMM} 12:00 PM for 1 hour"), "changed-lesson SMS");
     }
+
+    [Fact]
+    public async Task J5_lesson_page_validates_saves_with_the_students_details_updates_and_deletes()
+    {
+        await Phone.StartClean();
+        var ann = await Student("Ann", "0731");
+        var bob = await Student("Bob", "0732");
+        var day = DateTime.Today.AddDays(5);
+        await Lesson(bob, day.AddHours(11), price: 20);
+        var upcoming = ((CalendarTabbedPageViewModel)Bookings().BindingContext).UpcomingJobsViewModel;
+
+        upcoming.AddLessonCommand.Execute(null);
+        await Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
+        var form = (CreateLessonViewModel)Phone.Top.BindingContext;
+        await Phone.Until(() => form.Students?.Count == 2 && form.PriceString == "20.00", "students and default price");
+        Assert.Equal(new[] { "Ann", "Bob" }, form.Students.Select(x => x.FirstName));
+        Assert.True(form.SearchVisible);
+
+        form.SaveCommand.Execute(null);
+        Assert.Equal("Please select student", await Phone.Alert("Lesson not created"));
+        form.SearchText = "an";
+        Assert.Equal(ann.Id, form.SelectedStudent.Id);
+
+        form.ResetPriceCommand.Execute(null);
+        Assert.Equal("0", form.PriceString);
+        form.SaveCommand.Execute(null);
+        PhonePlatformAnswers(false);
+        Assert.Contains("Zero price has been entered", await Phone.Alert("Zero Price Alert"));
+        PhonePlatformAnswers(true);
+        form.PriceString = "12.345";
+        form.SaveCommand.Execute(null);
+        Assert.Equal("Please enter a valid price amount", await Phone.Alert("Lesson not created"));
+        form.PriceString = "";
+        foreach (var amount in new[] { "20", "5", "0.50" }) form.AddPriceAmount.Execute(amount);
+        Assert.Equal("25.50", form.PriceString);
+
+        form.StartDate = DateTime.Today.AddDays(-1);
+        form.StartTime = TimeSpan.FromHours(9);
+        form.SaveCommand.Execute(null);
+        Assert.Equal("Lesson start time cannot be in the past", await Phone.Alert("Lesson not created"));
+        form.StartDate = day;
+        form.SelectedHoursOption = "0";
+        form.SelectedMinutesOption = "0";
+        form.SaveCommand.Execute(null);
+        Assert.Equal("Lesson duration cannot be zero", await Phone.Alert("Lesson not created"));
+        form.SelectedHoursOption = "3";
+        form.SaveCommand.Execute(null);
+        Assert.StartsWith("There is a conflict with another lesson for Bob", await Phone.Alert("Lesson not created"));
+        form.SelectedHoursOption = "1";
+        form.SelectedMinutesOption = "30";
+        form.SaveCommand.Execute(null);
+        await Phone.Until(() => Phone.Top is FlyoutPageMaster, "lesson saved");
+
+        var saved = (await new LessonsServices().GetAllLessonsByStudentId(ann.Id)).Single();
+        Assert.Equal(("Ann", "Ann Street", 25.5), (saved.StudentName, saved.StudentAddress, saved.Price));
+        Assert.Equal((day.AddHours(9), day.AddHours(10.5)), (saved.StartDateTime, saved.EndDateTime));
+        Assert.Equal(1, saved.IntColor);
+        await Phone.Until(() => Composed("0731", $"Hi Ann, your lesson on {day:dd-MMM} 9:00 AM for 1 hour and 30 minutes has been booked"), "booking SMS");
+
+        upcoming.LessonOpenTapped.Execute(saved);
+        await Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
+        form = (CreateLessonViewModel)Phone.Top.BindingContext;
+        await Phone.Until(() => form.SelectedStudent?.Id == ann.Id && form.PriceString == "25.50", "lesson loaded");
+        Assert.Equal(("Update", false, true), (form.SaveOrUpdateText, form.SearchVisible, form.DeleteVisible));
+        Assert.Equal(("1", "30"), (form.SelectedHoursOption, form.SelectedMinutesOption));
+        form.PriceString = "40";
+        form.SaveCommand.Execute(null);
+        await Phone.Until(() => new LessonsServices().Get(saved.Id).Result.Price == 40, "lesson updated");
+
+        upcoming.LessonOpenTapped.Execute(await new LessonsServices().Get(saved.Id));
+        await Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
+        ((CreateLessonViewModel)Phone.Top.BindingContext).DeleteCommand.Execute(null);
+        Assert.Contains("delete this lesson", await Phone.Alert("Delete Lesson"));
+        await Phone.Until(() => new LessonsServices().Get(saved.Id).Result == null, "lesson deleted");
+        await Phone.Until(() => Composed("0731", $"Hi Ann, your lesson on {day:dd-MMM} 9:00 AM has been cancelled"), "cancellation SMS");
+    }
+
+    private static void PhonePlatformAnswers(bool accept) => FormsStandIn.PhonePlatform.Answer = alert => accept;
 }

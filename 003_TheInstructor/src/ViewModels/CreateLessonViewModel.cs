@@ -231,8 +231,8 @@ namespace TheInstructor.ViewModels
         }
 
         /// <summary>
-        /// The date part is stored straight on the lesson. The time of day is kept apart in
-        /// StartTime and merged only when the lesson is saved.
+        /// The date part is stored straight on the lesson, which keeps its stored time of day until
+        /// the time chosen in StartTime is merged in when the lesson is saved.
         /// </summary>
         public DateTime StartDate
         {
@@ -240,7 +240,7 @@ namespace TheInstructor.ViewModels
             set
             {
                 if (DateTime.Equals(StartDate, value)) return;
-                Lesson.StartDateTime = value;
+                Lesson.StartDateTime = value.Date + Lesson.StartDateTime.TimeOfDay;
                 OnPropertyChanged(nameof(StartDate));
             }
         }
