@@ -145,8 +145,8 @@ public class LessonTests
 
         form.ResetPriceCommand.Execute(null);
         Assert.Equal("0", form.PriceString);
-        form.SaveCommand.Execute(null);
         PhonePlatformAnswers(false);
+        form.SaveCommand.Execute(null);
         Assert.Contains("Zero price has been entered", await Phone.Alert("Zero Price Alert"));
         PhonePlatformAnswers(true);
         form.PriceString = "12.345";
