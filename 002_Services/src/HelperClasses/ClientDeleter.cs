@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using DataServices.Domain;
 using Services.HelperClassesForDataServices;
 
 namespace Services.HelperClasses
@@ -34,8 +35,9 @@ namespace Services.HelperClasses
                 await _studentNoteServices.DeleteItemById(note.Id);
             }
 
-            var progressReport = await _progressReportsServices.GetByStudentId(selectedClientId);
-            if (progressReport != null)
+            // The details page can store a second blank report when it loads twice at once.
+            ProgressReport progressReport;
+            while ((progressReport = await _progressReportsServices.GetByStudentId(selectedClientId)) != null)
             {
                 await _progressReportsServices.DeleteItemById(progressReport.Id);
             }
