@@ -43,7 +43,8 @@ namespace FormsStandIn
                 var answer = Answer(alert);
                 lock (Alerts) Alerts.Add($"{alert.Title}: {alert.Message}");
                 Console.WriteLine($"[alert] {alert.Title}: {alert.Message} -> {(answer ? alert.Accept : alert.Cancel)}");
-                alert.SetResult(answer);
+                // A person reads the alert before tapping: the answer comes a moment later.
+                Task.Delay(50).ContinueWith(_ => alert.SetResult(answer));
             });
         }
 
