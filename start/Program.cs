@@ -20,6 +20,8 @@ DependencyService.Register<IAppIdentifierFetcher, AppIdentifierFetcher>();
 var app = new App();
 PhonePlatform.LoadApplication(app);
 app.SendStart();
+// The phone's main loop runs the start's work (database, application record, first page).
+PhonePlatform.RunUntil(() => false, TimeSpan.FromSeconds(1));
 
 var master = (FlyoutPageMaster)((NavigationPage)app.MainPage).CurrentPage;
 var bookings = (TabbedPage)((NavigationPage)master.Detail).CurrentPage;

@@ -3,7 +3,9 @@
 // services, marks each page that is shown as platform-enabled (without that, DisplayAlert waits
 // forever), sends Appearing and Disappearing when the main page is set, a page is pushed or
 // popped, or a tab or flyout detail changes, and answers alerts: each is recorded, printed, and
-// answered by Answer (accept unless a test says otherwise).
+// answered by Answer (accept unless a test says otherwise). Like the phone it has one main thread:
+// the thread that calls Init; what the app awaits there comes back to it when the host runs the
+// main loop (RunUntil).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,9 +31,16 @@ namespace FormsStandIn
         /// <summary>How the user answers an alert: true taps accept, false taps cancel.</summary>
         public static Func<AlertArguments, bool> Answer { get; set; } = alert => true;
 
-        /// <summary>Forms.Init's part: platform services, system resources and the alert handler.</summary>
+        private static MainLoop _mainLoop;
+
+        /// <summary>
+        /// Forms.Init's part: a new main thread (the calling thread, with a loop of its own, as a
+        /// newly started app has), platform services, system resources and the alert handler.
+        /// </summary>
         public static void Init()
         {
+            _mainLoop = new MainLoop();
+            SynchronizationContext.SetSynchronizationContext(_mainLoop);
             if (_initialized) return;
             _initialized = true;
             Device.PlatformServices = new PlatformServices();
@@ -44,14 +53,29 @@ namespace FormsStandIn
                 lock (Alerts) Alerts.Add($"{alert.Title}: {alert.Message}");
                 Console.WriteLine($"[alert] {alert.Title}: {alert.Message} -> {(answer ? alert.Accept : alert.Cancel)}");
                 // A person reads the alert before tapping: the answer comes a moment later.
-                Task.Delay(50).ContinueWith(_ => alert.SetResult(answer));
+                var loop = _mainLoop;
+                Task.Delay(50).ContinueWith(_ => loop.Post(state => alert.SetResult(answer), null));
             });
+        }
+
+        /// <summary>
+        /// Runs the main loop, as the phone's UI thread does, until the condition holds or the time
+        /// is up; returns whether it holds.
+        /// </summary>
+        public static bool RunUntil(Func<bool> condition, TimeSpan timeout)
+        {
+            var deadline = DateTime.UtcNow + timeout;
+            while (!condition())
+            {
+                if (DateTime.UtcNow > deadline) return false;
+                _mainLoop.RunNext(TimeSpan.FromMilliseconds(10));
+            }
+            return true;
         }
 
         /// <summary>LoadApplication's part: shows the app's pages from now on, starting with its main page.</summary>
         public static void LoadApplication(Application application)
         {
-            Init();
             application.DescendantAdded += (sender, e) => Show(e.Element);
             application.PropertyChanging += (sender, e) =>
             {
@@ -128,6 +152,36 @@ namespace FormsStandIn
             };
         }
 
+        /// <summary>The main thread's queue: work posted to it runs when the host runs the loop.</summary>
+        private class MainLoop : SynchronizationContext
+        {
+            private readonly System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback Callback, object State)> _queue =
+                new System.Collections.Concurrent.BlockingCollection<(SendOrPostCallback, object)>();
+
+            public Thread Thread { get; } = Thread.CurrentThread;
+
+            public override void Post(SendOrPostCallback d, object state) => _queue.Add((d, state));
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                if (Thread.CurrentThread == Thread)
+                {
+                    d(state);
+                    return;
+                }
+                using var done = new ManualResetEventSlim();
+                Post(s => { try { d(s); } finally { done.Set(); } }, state);
+                done.Wait();
+            }
+
+            public override SynchronizationContext CreateCopy() => this;
+
+            public void RunNext(TimeSpan wait)
+            {
+                if (_queue.TryTake(out var work, wait)) work.Callback(work.State);
+            }
+        }
+
         private class SystemResourcesProvider : ISystemResourcesProvider
         {
             public IResourceDictionary GetSystemResources() => new ResourceDictionary();
@@ -145,7 +199,7 @@ namespace FormsStandIn
             private Timer _timer;
 
             protected override void EnableTimer() =>
-                _timer = new Timer(_ => SendSignals(), null, 16, 16);
+                _timer = new Timer(_ => _mainLoop.Post(state => SendSignals(), null), null, 16, 16);
 
             protected override void DisableTimer()
             {
@@ -156,11 +210,15 @@ namespace FormsStandIn
 
         private class PlatformServices : IPlatformServices
         {
-            public bool IsInvokeRequired => false;
+            public bool IsInvokeRequired => Thread.CurrentThread != _mainLoop.Thread;
             public string RuntimePlatform => Device.Android;
             public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-            public void BeginInvokeOnMainThread(Action action) => action();
+            public void BeginInvokeOnMainThread(Action action)
+            {
+                if (IsInvokeRequired) _mainLoop.Post(_ => action(), null);
+                else action();
+            }
             public Ticker CreateTicker() => new PhoneTicker();
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
 
@@ -192,10 +250,10 @@ namespace FormsStandIn
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
                 Timer timer = null;
-                timer = new Timer(_ =>
+                timer = new Timer(_ => _mainLoop.Post(state =>
                 {
                     if (!callback()) timer.Dispose();
-                }, null, interval, interval);
+                }, null), null, interval, interval);
             }
 
             public void QuitApplication()

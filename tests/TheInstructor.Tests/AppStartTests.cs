@@ -13,16 +13,16 @@ namespace TheInstructor.Tests;
 public class AppStartTests
 {
     [Fact]
-    public async Task J1_start_makes_the_tables_and_the_application_record_refuses_the_licence_and_shows_the_menu()
+    public void J1_start_makes_the_tables_and_the_application_record_refuses_the_licence_and_shows_the_menu()
     {
         var app = Phone.Start();
 
-        var tables = await SQLiteHelper.GetConnection().QueryScalarsAsync<string>("select name from sqlite_master where type = 'table'");
+        var tables = Phone.Wait(SQLiteHelper.GetConnection().QueryScalarsAsync<string>("select name from sqlite_master where type = 'table'"));
         Assert.Contains("ClientDataModel", tables);
         Assert.Contains("ProgressReportSectionNote", tables);
-        await Phone.Until(() => new Repository<ApplicationDataModel>().GetMany().Result
+        Phone.Until(() => Phone.Wait(new Repository<ApplicationDataModel>().GetMany())
             .Any(x => x.ApplicationName == "com.belrara.drivinginstructormanager" && x.UserAccountStartDate != null), "application record");
-        await Phone.Until(() => { lock (Crashes.Errors) return Crashes.Errors.Any(e => e.Message.Contains("licence key refused")); }, "licence refusal tracked");
+        Phone.Until(() => { lock (Crashes.Errors) return Crashes.Errors.Any(e => e.Message.Contains("licence key refused")); }, "licence refusal tracked");
         Assert.Contains(typeof(Crashes), AppCenter.Services);
 
         var master = Assert.IsType<FlyoutPageMaster>(Phone.Top);
@@ -39,7 +39,7 @@ public class AppStartTests
     }
 
     [Fact]
-    public async Task J2_each_menu_entry_opens_its_page()
+    public void J2_each_menu_entry_opens_its_page()
     {
         Phone.Start();
         var master = (FlyoutPageMaster)Phone.Top;
@@ -57,8 +57,8 @@ public class AppStartTests
         foreach (var item in items)
         {
             menu.SelectedItem = item;
-            await Phone.Until(() => Phone.Top.GetType() == expected[item.Title], item.Title + " page");
-            await Phone.Navigation.PopAsync();
+            Phone.Until(() => Phone.Top.GetType() == expected[item.Title], item.Title + " page");
+            Phone.Navigation.PopAsync();
         }
     }
 }

@@ -35,18 +35,18 @@ public class FeedbackTests
     }
 
     [Fact]
-    public async Task J19_feedback_counts_characters_mails_the_message_and_reaches_the_store()
+    public void J19_feedback_counts_characters_mails_the_message_and_reaches_the_store()
     {
         var mailBox = MailBox();
         Phone.Start();
         var email = $"fb{Guid.NewGuid():N}@example.com";
-        await FirebaseAuth.Instance.CreateUserWithEmailAndPasswordAsync(email, "secret1");
-        var page = await Phone.OpenFromMenu<FeedbackPage>("Send us Feedback");
+        Phone.Wait(FirebaseAuth.Instance.CreateUserWithEmailAndPasswordAsync(email, "secret1"));
+        var page = Phone.OpenFromMenu<FeedbackPage>("Send us Feedback");
         var feedback = (FeedbackViewModel)page.BindingContext;
         var editor = page.Descendants().OfType<Editor>().Single();
 
         feedback.SubmitFeedbackCommand.Execute(null);
-        Assert.Equal("Please enter between 1 and 512 characters. Thank you.", await Phone.Alert("Message Size"));
+        Assert.Equal("Please enter between 1 and 512 characters. Thank you.", Phone.Alert("Message Size"));
 
         editor.Text = new string('x', 513);
         Assert.Equal("Characters: -1", feedback.CharacterCount);
@@ -58,7 +58,7 @@ public class FeedbackTests
 
         feedback.IsContactable = false;
         feedback.SubmitFeedbackCommand.Execute(null);
-        await Phone.Until(() => feedback.SubmissionStatusVisible, "submission status");
+        Phone.Until(() => feedback.SubmissionStatusVisible, "submission status");
         var mail = Directory.GetFiles(Path.Combine(mailBox, "new"))
             .Select(file => File.ReadAllText(file).Replace("=\r\n", "").Replace("=\n", "")) // quoted-printable soft breaks
             .Single(text => text.Contains(message));
@@ -67,7 +67,7 @@ public class FeedbackTests
 
         var reviews = CrossStoreReview.Requests;
         feedback.SendReviewCommand.Execute(null);
-        await Phone.Until(() => CrossStoreReview.Requests == reviews + 1, "review prompt");
+        Phone.Until(() => CrossStoreReview.Requests == reviews + 1, "review prompt");
         feedback.OpenStoreListingCommand.Execute(null);
         Assert.Contains(new Uri("https://play.google.com/store/apps/details?id=com.belrara.drivinginstructormanager"), Launcher.Opened);
     }

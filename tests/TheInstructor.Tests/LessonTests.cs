@@ -11,18 +11,18 @@ namespace TheInstructor.Tests;
 
 public class LessonTests
 {
-    private static async Task<ClientDataModel> Student(string name, string phone)
+    private static ClientDataModel Student(string name, string phone)
     {
         var student = new ClientDataModel { FirstName = name, PhoneNumber = phone, Address = name + " Street" };
-        await new ClientsServices().Save(student);
+        Phone.Wait(new ClientsServices().Save(student));
         return student;
     }
 
-    private static async Task<LessonDataModel> Lesson(ClientDataModel student, DateTime start, double hours = 1, double price = 30)
+    private static LessonDataModel Lesson(ClientDataModel student, DateTime start, double hours = 1, double price = 30)
     {
         var lesson = new LessonDataModel { StudentId = student.Id, StudentName = student.FirstName, StudentAddress = student.Address,
             StartDateTime = start, EndDateTime = start.AddHours(hours), Price = price };
-        await new LessonsServices().Save(lesson);
+        Phone.Wait(new LessonsServices().Save(lesson));
         return lesson;
     }
 
@@ -35,53 +35,53 @@ public class LessonTests
     }
 
     [Fact]
-    public async Task J3_lessons_tab_lists_the_next_24_hours_sorted_sends_reminders_and_opens_lessons()
+    public void J3_lessons_tab_lists_the_next_24_hours_sorted_sends_reminders_and_opens_lessons()
     {
-        await Phone.StartClean();
+        Phone.StartClean();
         var lessons = ((CalendarTabbedPageViewModel)Bookings().BindingContext).UpcomingJobsViewModel;
-        await Phone.Until(() => lessons.DisplayInstructions == "Please go to the students section to add or import your students", "instructions");
+        Phone.Until(() => lessons.DisplayInstructions == "Please go to the students section to add or import your students", "instructions");
         Assert.Equal("You have no lessons in next 24 hours", lessons.DisplayMessage);
         Assert.False(lessons.ShowAddLessonButton);
         lessons.ImportStudentsCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is ImportClientsPage, "import page");
-        await Phone.Navigation.PopAsync();
+        Phone.Until(() => Phone.Top is ImportClientsPage, "import page");
+        Phone.Navigation.PopAsync();
 
-        var ann = await Student("Ann", "0711");
-        var later = await Lesson(ann, DateTime.Now.AddHours(5));
-        var soon = await Lesson(ann, DateTime.Now.AddHours(2));
-        await Lesson(ann, DateTime.Now.AddHours(30));
+        var ann = Student("Ann", "0711");
+        var later = Lesson(ann, DateTime.Now.AddHours(5));
+        var soon = Lesson(ann, DateTime.Now.AddHours(2));
+        Lesson(ann, DateTime.Now.AddHours(30));
         lessons.LoadLessonsCommand.Execute(null);
-        await Phone.Until(() => lessons.Lessons.Count == 2 && lessons.ShowAddLessonButton, "two lessons");
+        Phone.Until(() => lessons.Lessons.Count == 2 && lessons.ShowAddLessonButton, "two lessons");
         Assert.Equal(new[] { soon.Id, later.Id }, lessons.Lessons.Select(x => x.Id));
         Assert.Equal("Lessons in next 24 hours", lessons.DisplayMessage);
         Assert.False(lessons.DisplayInstructionVisible);
 
         lessons.LessonItemTapped.Execute(lessons.Lessons[0]);
-        await Phone.Until(() => Composed("0711", $"Hi Ann, this is a reminder that you have a driving lesson on {soon.StartDateTime:ddd dd-MMM} at {soon.StartDateTime:h:mm tt} for 1 hour"), "reminder SMS");
+        Phone.Until(() => Composed("0711", $"Hi Ann, this is a reminder that you have a driving lesson on {soon.StartDateTime:ddd dd-MMM} at {soon.StartDateTime:h:mm tt} for 1 hour"), "reminder SMS");
 
         lessons.LessonOpenTapped.Execute(lessons.Lessons[0]);
-        await Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
+        Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
         Assert.Equal("Edit Lesson", ((CreateLessonViewModel)Phone.Top.BindingContext).SaveOrUpdateTitle);
-        await Phone.Navigation.PopAsync();
+        Phone.Navigation.PopAsync();
 
         lessons.AddLessonCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is CreateLessonPage, "new lesson page");
+        Phone.Until(() => Phone.Top is CreateLessonPage, "new lesson page");
         Assert.Equal("Add Lesson", ((CreateLessonViewModel)Phone.Top.BindingContext).SaveOrUpdateTitle);
     }
 
     [Fact]
-    public async Task J4_diary_shows_future_lessons_creates_on_empty_cells_opens_and_reschedules_by_drop()
+    public void J4_diary_shows_future_lessons_creates_on_empty_cells_opens_and_reschedules_by_drop()
     {
-        await Phone.StartClean();
-        var ann = await Student("Ann", "0721");
+        Phone.StartClean();
+        var ann = Student("Ann", "0721");
         var day = DateTime.Today.AddDays(3);
-        var booked = await Lesson(ann, day.AddHours(10));
-        var other = await Lesson(ann, day.AddHours(14));
-        await Lesson(ann, DateTime.Now.AddDays(-2));
+        var booked = Lesson(ann, day.AddHours(10));
+        var other = Lesson(ann, day.AddHours(14));
+        Lesson(ann, DateTime.Now.AddDays(-2));
         var bookings = Bookings();
         var diary = ((CalendarTabbedPageViewModel)bookings.BindingContext).CalendarViewModel;
         var schedule = ((CalendarsPage)bookings.Children[1]).Schedule;
-        await diary.SetLessonListAndSetSchedular();
+        Phone.Wait(diary.SetLessonListAndSetSchedular());
 
         Assert.Equal(new[] { booked.Id.ToString(), other.Id.ToString() }, schedule.DataSource.Select(a => a.Notes).OrderBy(n => n));
         var appointment = schedule.DataSource.Single(a => a.Notes == booked.Id.ToString());
@@ -96,50 +96,50 @@ public class LessonTests
         Assert.IsType<FlyoutPageMaster>(Phone.Top);
 
         schedule.RaiseCellTapped(DateTime.Today.AddDays(-1).AddHours(9));
-        Assert.Equal("Lesson cannot be created in the past", await Phone.Alert("Try Again"));
+        Assert.Equal("Lesson cannot be created in the past", Phone.Alert("Try Again"));
         schedule.RaiseCellTapped(day.AddHours(16));
-        await Phone.Until(() => Phone.Top is CreateLessonPage, "new lesson page");
+        Phone.Until(() => Phone.Top is CreateLessonPage, "new lesson page");
         var created = (CreateLessonViewModel)Phone.Top.BindingContext;
         Assert.Equal(day.AddHours(16), created.StartDate);
         Assert.Equal(TimeSpan.FromHours(16), created.StartTime);
-        await Phone.Navigation.PopAsync();
+        Phone.Navigation.PopAsync();
 
         schedule.RaiseCellTapped(day.AddHours(10), appointment);
-        await Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
+        Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
         Assert.Equal(booked.Id, ((CreateLessonViewModel)Phone.Top.BindingContext).Lesson.Id);
-        await Phone.Navigation.PopAsync();
+        Phone.Navigation.PopAsync();
 
         var clash = schedule.RaiseAppointmentDrop(appointment, day.AddHours(14).AddMinutes(30));
-        Assert.StartsWith("There is a conflict with another lesson for Ann", await Phone.Alert("Lesson not created"));
+        Assert.StartsWith("There is a conflict with another lesson for Ann", Phone.Alert("Lesson not created"));
         Assert.True(clash.Cancel);
-        Assert.Equal(day.AddHours(10), (await new LessonsServices().Get(booked.Id)).StartDateTime);
+        Assert.Equal(day.AddHours(10), (Phone.Wait(new LessonsServices().Get(booked.Id))).StartDateTime);
 
         var moved = schedule.RaiseAppointmentDrop(appointment, day.AddHours(12));
-        await Phone.Until(() => new LessonsServices().Get(booked.Id).Result.StartDateTime == day.AddHours(12), "lesson moved");
+        Phone.Until(() => Phone.Wait(new LessonsServices().Get(booked.Id)).StartDateTime == day.AddHours(12), "lesson moved");
         Assert.False(moved.Cancel);
-        Assert.Equal(day.AddHours(13), (await new LessonsServices().Get(booked.Id)).EndDateTime);
-        await Phone.Until(() => Composed("0721", $"Hi Ann, your lesson has been Updated. It will be on {day.AddHours(12):dd-MMM} 12:00 PM for 1 hour"), "changed-lesson SMS");
+        Assert.Equal(day.AddHours(13), (Phone.Wait(new LessonsServices().Get(booked.Id))).EndDateTime);
+Phone.Until(() => Composed("0721", $"Hi Ann, your lesson has been Updated. It will be on {day.AddHours(12):dd-MMM} 12:00 PM for 1 hour"), "changed-lesson SMS");
     }
 
     [Fact]
-    public async Task J5_lesson_page_validates_saves_with_the_students_details_updates_and_deletes()
+    public void J5_lesson_page_validates_saves_with_the_students_details_updates_and_deletes()
     {
-        await Phone.StartClean();
-        var ann = await Student("Ann", "0731");
-        var bob = await Student("Bob", "0732");
+        Phone.StartClean();
+        var ann = Student("Ann", "0731");
+        var bob = Student("Bob", "0732");
         var day = DateTime.Today.AddDays(5);
-        await Lesson(bob, day.AddHours(11), price: 20);
+        Lesson(bob, day.AddHours(11), price: 20);
         var upcoming = ((CalendarTabbedPageViewModel)Bookings().BindingContext).UpcomingJobsViewModel;
 
         upcoming.AddLessonCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
+        Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
         var form = (CreateLessonViewModel)Phone.Top.BindingContext;
-        await Phone.Until(() => form.Students?.Count == 2 && form.PriceString == "20.00", "students and default price");
+        Phone.Until(() => form.Students?.Count == 2 && form.PriceString == "20.00", "students and default price");
         Assert.Equal(new[] { "Ann", "Bob" }, form.Students.Select(x => x.FirstName));
         Assert.True(form.SearchVisible);
 
         form.SaveCommand.Execute(null);
-        Assert.Equal("Please select student", await Phone.Alert("Lesson not created"));
+        Assert.Equal("Please select student", Phone.Alert("Lesson not created"));
         form.SearchText = "an";
         Assert.Equal(ann.Id, form.SelectedStudent.Id);
 
@@ -147,11 +147,11 @@ public class LessonTests
         Assert.Equal("0", form.PriceString);
         PhonePlatformAnswers(false);
         form.SaveCommand.Execute(null);
-        Assert.Contains("Zero price has been entered", await Phone.Alert("Zero Price Alert"));
+        Assert.Contains("Zero price has been entered", Phone.Alert("Zero Price Alert"));
         PhonePlatformAnswers(true);
         form.PriceString = "12.345";
         form.SaveCommand.Execute(null);
-        Assert.Equal("Please enter a valid price amount", await Phone.Alert("Lesson not created"));
+        Assert.Equal("Please enter a valid price amount", Phone.Alert("Lesson not created"));
         form.PriceString = "";
         foreach (var amount in new[] { "20", "5", "0.50" }) form.AddPriceAmount.Execute(amount);
         Assert.Equal("25.50", form.PriceString);
@@ -159,42 +159,42 @@ public class LessonTests
         form.StartDate = DateTime.Today.AddDays(-1);
         form.StartTime = TimeSpan.FromHours(9);
         form.SaveCommand.Execute(null);
-        Assert.Equal("Lesson start time cannot be in the past", await Phone.Alert("Lesson not created"));
+        Assert.Equal("Lesson start time cannot be in the past", Phone.Alert("Lesson not created"));
         form.StartDate = day;
         form.SelectedHoursOption = "0";
         form.SelectedMinutesOption = "0";
         form.SaveCommand.Execute(null);
-        Assert.Equal("Lesson duration cannot be zero", await Phone.Alert("Lesson not created"));
+        Assert.Equal("Lesson duration cannot be zero", Phone.Alert("Lesson not created"));
         form.SelectedHoursOption = "3";
         form.SaveCommand.Execute(null);
-        Assert.StartsWith("There is a conflict with another lesson for Bob", await Phone.Alert("Lesson not created"));
+        Assert.StartsWith("There is a conflict with another lesson for Bob", Phone.Alert("Lesson not created"));
         form.SelectedHoursOption = "1";
         form.SelectedMinutesOption = "30";
         form.SaveCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is FlyoutPageMaster, "lesson saved");
+        Phone.Until(() => Phone.Top is FlyoutPageMaster, "lesson saved");
 
-        var saved = (await new LessonsServices().GetAllLessonsByStudentId(ann.Id)).Single();
+        var saved = (Phone.Wait(new LessonsServices().GetAllLessonsByStudentId(ann.Id))).Single();
         Assert.Equal(("Ann", "Ann Street", 25.5), (saved.StudentName, saved.StudentAddress, saved.Price));
         Assert.Equal((day.AddHours(9), day.AddHours(10.5)), (saved.StartDateTime, saved.EndDateTime));
         Assert.Equal(1, saved.IntColor);
-        await Phone.Until(() => Composed("0731", $"Hi Ann, your lesson on {day:dd-MMM} 9:00 AM for 1 hour and 30 minutes has been booked"), "booking SMS");
+        Phone.Until(() => Composed("0731", $"Hi Ann, your lesson on {day:dd-MMM} 9:00 AM for 1 hour and 30 minutes has been booked"), "booking SMS");
 
         upcoming.LessonOpenTapped.Execute(saved);
-        await Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
+        Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
         form = (CreateLessonViewModel)Phone.Top.BindingContext;
-        await Phone.Until(() => form.SelectedStudent?.Id == ann.Id && form.PriceString == "25.50", "lesson loaded");
+        Phone.Until(() => form.SelectedStudent?.Id == ann.Id && form.PriceString == "25.50", "lesson loaded");
         Assert.Equal(("Update", false, true), (form.SaveOrUpdateText, form.SearchVisible, form.DeleteVisible));
         Assert.Equal(("1", "30"), (form.SelectedHoursOption, form.SelectedMinutesOption));
         form.PriceString = "40";
         form.SaveCommand.Execute(null);
-        await Phone.Until(() => new LessonsServices().Get(saved.Id).Result.Price == 40, "lesson updated");
+        Phone.Until(() => Phone.Wait(new LessonsServices().Get(saved.Id)).Price == 40, "lesson updated");
 
-        upcoming.LessonOpenTapped.Execute(await new LessonsServices().Get(saved.Id));
-        await Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
+        upcoming.LessonOpenTapped.Execute(Phone.Wait(new LessonsServices().Get(saved.Id)));
+        Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
         ((CreateLessonViewModel)Phone.Top.BindingContext).DeleteCommand.Execute(null);
-        Assert.Contains("delete this lesson", await Phone.Alert("Delete Lesson"));
-        await Phone.Until(() => new LessonsServices().Get(saved.Id).Result == null, "lesson deleted");
-        await Phone.Until(() => Composed("0731", $"Hi Ann, your lesson on {day:dd-MMM} 9:00 AM has been cancelled"), "cancellation SMS");
+        Assert.Contains("delete this lesson", Phone.Alert("Delete Lesson"));
+        Phone.Until(() => Phone.Wait(new LessonsServices().Get(saved.Id)) == null, "lesson deleted");
+        Phone.Until(() => Composed("0731", $"Hi Ann, your lesson on {day:dd-MMM} 9:00 AM has been cancelled"), "cancellation SMS");
     }
 
     private static void PhonePlatformAnswers(bool accept) => FormsStandIn.PhonePlatform.Answer = alert => accept;

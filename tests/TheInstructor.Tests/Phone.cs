@@ -8,7 +8,10 @@ using Xunit;
 
 namespace TheInstructor.Tests;
 
-/// <summary>Starts the real App on the phone platform stand-in, as the Android start does, and waits for it.</summary>
+/// <summary>
+/// Starts the real App on the phone platform stand-in, as the Android start does, with the test's
+/// thread as the phone's main thread; waiting runs the main loop, as the phone's UI thread does.
+/// </summary>
 internal static class Phone
 {
     public static App Start()
@@ -25,14 +28,20 @@ internal static class Phone
         var app = new App();
         PhonePlatform.LoadApplication(app);
         app.SendStart();
+        // The user waits for the app to open: its start work (tables, application record, first
+        // page) writes to the database, and sqlite-net's shared connection does not keep a row's
+        // new id apart from another table's insert made at the same moment.
+        Until(() => Wait(new TheInstructor.DataServices.Repositories.Repository<TheInstructor.DataServices.Domain.ApplicationDataModel>().GetMany()).Any(), "the app started");
+        Pause(300);
         return app;
     }
 
     /// <summary>Starts the app on an empty database, as after a fresh install.</summary>
-    public static async Task<App> StartClean()
+    public static App StartClean()
     {
-        await TheInstructor.DataServices.SQLiteHelper.Init();
-        await TheInstructor.DataServices.SQLiteHelper.DeleteDatbaseTables();
+        PhonePlatform.Init();
+        Wait(TheInstructor.DataServices.SQLiteHelper.Init());
+        Wait(TheInstructor.DataServices.SQLiteHelper.DeleteDatbaseTables());
         return Start();
     }
 
@@ -41,27 +50,43 @@ internal static class Phone
     public static Page Top => Navigation.CurrentPage;
 
     /// <summary>Opens a menu entry as the user does and returns the page it shows.</summary>
-    public static async Task<T> OpenFromMenu<T>(string title) where T : Page
+    public static T OpenFromMenu<T>(string title) where T : Page
     {
         var menu = ((Views.FlyoutPageFlyout)((Views.FlyoutPageMaster)Navigation.RootPage).Flyout).listView;
         menu.SelectedItem = ((IEnumerable<Views.FlyoutPageMasterFlyoutMenuItem>)menu.ItemsSource).Single(item => item.Title == title);
-        await Until(() => Top is T, title);
+        Until(() => Top is T, title);
         return (T)Top;
     }
 
-    /// <summary>Waits until the condition holds, as a user waits for the screen to settle.</summary>
-    public static async Task Until(Func<bool> condition, string what)
+    /// <summary>Waits, running the main loop, until the condition holds, as a user waits for the screen to settle.</summary>
+    public static void Until(Func<bool> condition, string what) =>
+        Assert.True(PhonePlatform.RunUntil(condition, TimeSpan.FromSeconds(10)), "timed out waiting for " + what);
+
+    /// <summary>Waits, running the main loop, for the task.</summary>
+    public static void Wait(Task task)
     {
-        for (var waited = 0; waited < 10000 && !condition(); waited += 20)
-            await Task.Delay(20);
-        Assert.True(condition(), "timed out waiting for " + what);
+        Until(() => task.IsCompleted, "the task");
+        task.GetAwaiter().GetResult();
+    }
+
+    public static T Wait<T>(Task<T> task)
+    {
+        Wait((Task)task);
+        return task.Result;
+    }
+
+    /// <summary>Runs the main loop for a while, as a user looks at the screen.</summary>
+    public static void Pause(int milliseconds)
+    {
+        var until = DateTime.UtcNow.AddMilliseconds(milliseconds);
+        PhonePlatform.RunUntil(() => DateTime.UtcNow > until, TimeSpan.FromSeconds(10));
     }
 
     /// <summary>Waits for an alert with this title to be shown and returns its text.</summary>
-    public static async Task<string> Alert(string title)
+    public static string Alert(string title)
     {
         string Find() { lock (PhonePlatform.Alerts) return PhonePlatform.Alerts.LastOrDefault(a => a.StartsWith(title + ": ")); }
-        await Until(() => Find() != null, "alert " + title);
+        Until(() => Find() != null, "alert " + title);
         var alert = Find();
         lock (PhonePlatform.Alerts) PhonePlatform.Alerts.Remove(alert);
         return alert.Substring(title.Length + 2);

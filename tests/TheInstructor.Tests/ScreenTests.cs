@@ -15,9 +15,9 @@ public class ScreenTests
         page.Descendants().OfType<SfChart>().Single().Series[0].ItemsSource.Cast<ChartDataPoint>().Select(p => p.YValue).ToList();
 
     [Fact]
-    public async Task J13_dashboard_charts_twelve_months_shows_pass_rates_and_checks_the_trial()
+    public void J13_dashboard_charts_twelve_months_shows_pass_rates_and_checks_the_trial()
     {
-        await Phone.StartClean();
+        Phone.StartClean();
         var clients = new ClientsServices();
         var lessons = new LessonsServices();
         var students = new[]
@@ -26,47 +26,47 @@ public class ScreenTests
             new ClientDataModel { FirstName = "Ben", PhoneNumber = "2", Passed = true, PassDate = DateTime.Now.AddMonths(-5) },
             new ClientDataModel { FirstName = "Cal", PhoneNumber = "3", Passed = true, PassDate = DateTime.Now.AddYears(-2) },
         };
-        foreach (var student in students) await clients.Save(student);
+        foreach (var student in students) Phone.Wait(clients.Save(student));
         foreach (var (student, monthsAgo, price) in new[] { (0, 0, 30.0), (0, 3, 30.0), (1, 3, 25.0), (1, 3, 25.0), (1, 14, 25.0), (1, 0, 40.0) })
         {
             var start = DateTime.Now.AddMonths(-monthsAgo).AddHours(-2);
-            await lessons.Save(new LessonDataModel { StudentId = students[student].Id, StartDateTime = start, EndDateTime = start.AddHours(1), Price = price });
+            Phone.Wait(lessons.Save(new LessonDataModel { StudentId = students[student].Id, StartDateTime = start, EndDateTime = start.AddHours(1), Price = price }));
         }
 
-        var dashboard = await Phone.OpenFromMenu<DashboardTabbedPage>("Dashboard");
+        var dashboard = Phone.OpenFromMenu<DashboardTabbedPage>("Dashboard");
         var passRates = ((DashboardViewModel)dashboard.BindingContext).PassRatesStatsVm;
-        await Phone.Until(() => passRates.LastTwelveMonthAverageLessonCount == 3, "pass rates");
+        Phone.Until(() => passRates.LastTwelveMonthAverageLessonCount == 3, "pass rates");
         Assert.Equal(new double[] { 0, 0, 0, 0, 0, 0, 0, 0, 3, 0, 0, 2 }, Chart(dashboard.Children[0]));
         Assert.Equal(new double[] { 0, 0, 0, 0, 0, 0, 0, 0, 80, 0, 0, 70 }, Chart(dashboard.Children[1]));
         Assert.Equal((3, 2), (passRates.NumberOfPassedStudents, passRates.StudentsPassedInLastTwelveMonths));
         var figures = dashboard.Children[2].Descendants().OfType<Xamarin.Forms.Label>().Select(l => l.Text).ToList();
         Assert.Equal(2, figures.Count(text => text == "3"));
         Assert.Contains("2", figures);
-        await Phone.Navigation.PopAsync();
+        Phone.Navigation.PopAsync();
 
         var applicationData = new ApplicationDataServices();
-        var record = await applicationData.ApplicationData();
+        var record = Phone.Wait(applicationData.ApplicationData());
         record.UserAccountStartDate = DateTime.UtcNow.AddDays(-91);
-        await applicationData.Save(record);
+        Phone.Wait(applicationData.Save(record));
         try
         {
-            await Phone.OpenFromMenu<DashboardTabbedPage>("Dashboard");
-            Assert.Contains("Your trial period of 90 days has expired", await Phone.Alert("Confirm"));
-            Assert.Equal("Billing seems to be unavailable, please try again later.", await Phone.Alert("Purchase Error"));
-            await Phone.Until(() => Phone.Top is FlyoutPageMaster, "back to the menu");
+            Phone.OpenFromMenu<DashboardTabbedPage>("Dashboard");
+            Assert.Contains("Your trial period of 90 days has expired", Phone.Alert("Confirm"));
+            Assert.Equal("Billing seems to be unavailable, please try again later.", Phone.Alert("Purchase Error"));
+            Phone.Until(() => Phone.Top is FlyoutPageMaster, "back to the menu");
         }
         finally
         {
             record.UserAccountStartDate = DateTime.UtcNow;
-            await applicationData.Save(record);
+            Phone.Wait(applicationData.Save(record));
         }
     }
 
     [Fact]
-    public async Task J20_share_requests_each_store_link()
+    public void J20_share_requests_each_store_link()
     {
         Phone.Start();
-        var page = await Phone.OpenFromMenu<ShareAppPage>("Share with a Friend");
+        var page = Phone.OpenFromMenu<ShareAppPage>("Share with a Friend");
         foreach (var button in page.Descendants().OfType<Button>()) ((IButtonController)button).SendClicked();
 
         var shared = Share.Requests.TakeLast(2).Select(r => r.Uri).ToList();
@@ -78,10 +78,10 @@ public class ScreenTests
     }
 
     [Fact]
-    public async Task J21_terms_of_use_page_shows_the_terms()
+    public void J21_terms_of_use_page_shows_the_terms()
     {
         Phone.Start();
-        var page = await Phone.OpenFromMenu<TandcPage>("Terms of Use");
+        var page = Phone.OpenFromMenu<TandcPage>("Terms of Use");
         var texts = page.Descendants().OfType<Xamarin.Forms.Label>().Select(l => l.Text).ToList();
         Assert.Contains("Terms and Conditions for Software Product - Mobile App", texts);
         Assert.Contains(texts, t => t != null && t.StartsWith("1. Grant of License"));

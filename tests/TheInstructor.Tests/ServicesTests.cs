@@ -92,7 +92,9 @@ public class ServicesTests
             CrossInAppBilling.RecordPurchase("monthly_subscription");
             Assert.True(await checker.SubscriptionCheckNotRequiredOrInTrialPeriod());
             // A purchase found moves the next check 30 days on.
-            await Phone.Until(() => applicationData.GetSubscriptionNextCheckDate().Result > DateTime.Now.AddDays(29), "renew date moved on");
+            for (var i = 0; i < 250 && !(await applicationData.GetSubscriptionNextCheckDate() > DateTime.Now.AddDays(29)); i++)
+                await Task.Delay(20);
+            Assert.True(await applicationData.GetSubscriptionNextCheckDate() > DateTime.Now.AddDays(29));
         }
         finally
         {

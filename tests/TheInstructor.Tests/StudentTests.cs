@@ -14,98 +14,98 @@ namespace TheInstructor.Tests;
 
 public class StudentTests
 {
-    private static async Task<ClientDataModel> Student(string name, string phone, bool passed = false)
+    private static ClientDataModel Student(string name, string phone, bool passed = false)
     {
         var student = new ClientDataModel { FirstName = name, PhoneNumber = phone, Address = name + " Road", Passed = passed };
-        await new ClientsServices().Save(student);
+        Phone.Wait(new ClientsServices().Save(student));
         return student;
     }
 
-    private static async Task<LessonDataModel> Lesson(ClientDataModel student, DateTime start, double price)
+    private static LessonDataModel Lesson(ClientDataModel student, DateTime start, double price)
     {
         var lesson = new LessonDataModel { StudentId = student.Id, StudentName = student.FirstName, StartDateTime = start, EndDateTime = start.AddHours(1), Price = price };
-        await new LessonsServices().Save(lesson);
+        Phone.Wait(new LessonsServices().Save(lesson));
         return lesson;
     }
 
-    private static async Task<ClientsViewModel> OpenStudents()
+    private static ClientsViewModel OpenStudents()
     {
-        var students = (ClientsViewModel)(await Phone.OpenFromMenu<ClientsPage>("Students")).BindingContext;
-        await Phone.Until(() => !students.IsBusy && students.Items.Any(), "students listed");
+        var students = (ClientsViewModel)(Phone.OpenFromMenu<ClientsPage>("Students")).BindingContext;
+        Phone.Until(() => !students.IsBusy && students.Items.Any(), "students listed");
         return students;
     }
 
-    private static async Task<ClientDetailTabbedViewModel> OpenDetails(ClientsViewModel students, string name)
+    private static ClientDetailTabbedViewModel OpenDetails(ClientsViewModel students, string name)
     {
         students.ItemTapped.Execute(students.Items.Single(x => x.FirstName == name));
-        await Phone.Until(() => Phone.Top is ClientDetailTabbedPage, "student details");
+        Phone.Until(() => Phone.Top is ClientDetailTabbedPage, "student details");
         return (ClientDetailTabbedViewModel)Phone.Top.BindingContext;
     }
 
     [Fact]
-    public async Task J6_students_lists_the_not_passed_by_name_searches_adds_and_opens()
+    public void J6_students_lists_the_not_passed_by_name_searches_adds_and_opens()
     {
-        await Phone.StartClean();
-        foreach (var name in new[] { "Zoe", "Amy", "Dan", "Eve", "Ben" }) await Student(name, "07" + name);
-        await Student("Old", "0700", passed: true);
-        var students = await OpenStudents();
+        Phone.StartClean();
+        foreach (var name in new[] { "Zoe", "Amy", "Dan", "Eve", "Ben" }) Student(name, "07" + name);
+        Student("Old", "0700", passed: true);
+        var students = OpenStudents();
         Assert.Equal(new[] { "Amy", "Ben", "Dan", "Eve", "Zoe" }, students.Items.Select(x => x.FirstName));
         Assert.False(students.SearchVisible);
 
         students.AddItemCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is NewClientPage, "new student page");
+        Phone.Until(() => Phone.Top is NewClientPage, "new student page");
         var form = (NewClientViewModel)Phone.Top.BindingContext;
         form.FirstName = "Cat";
         Assert.False(form.SaveCommand.CanExecute(null));
         form.PhoneNumber = "0799";
         Assert.True(form.SaveCommand.CanExecute(null));
         form.SaveCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is ClientsPage && students.Items.Count == 6, "student added and listed");
+        Phone.Until(() => Phone.Top is ClientsPage && students.Items.Count == 6, "student added and listed");
         Assert.True(students.SearchVisible);
 
         students.SearchText = "e";
         Assert.Equal(new[] { "Ben", "Eve", "Zoe" }, students.Items.Select(x => x.FirstName));
         students.SearchText = "";
-        await Phone.Until(() => students.Items.Count == 6, "full list again");
+        Phone.Until(() => students.Items.Count == 6, "full list again");
 
-        var details = await OpenDetails(students, "Cat");
+        var details = OpenDetails(students, "Cat");
         Assert.Equal("0799", details.SelectedClient.PhoneNumber);
     }
 
     [Fact]
-    public async Task J7_import_offers_contacts_not_yet_students_and_imports_the_ticked_ones()
+    public void J7_import_offers_contacts_not_yet_students_and_imports_the_ticked_ones()
     {
-        await Phone.StartClean();
-        await Student("Ann", "0711");
+        Phone.StartClean();
+        Student("Ann", "0711");
         Contacts.AddressBook.Clear();
         Contacts.AddressBook.AddRange(new[] { new Contact("Ann Mobile", "0711"), new Contact("Bob", "0722"), new Contact("Bea", "0733"), new Contact("Cy", "0744") });
-        var students = await OpenStudents();
+        var students = OpenStudents();
 
         students.ImportCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is ImportClientsPage, "import page");
+        Phone.Until(() => Phone.Top is ImportClientsPage, "import page");
         var import = (ImportClientsViewModel)Phone.Top.BindingContext;
-        await Phone.Until(() => import.Items.Count == 3, "contacts offered");
+        Phone.Until(() => import.Items.Count == 3, "contacts offered");
         Assert.Equal(new[] { "Bob", "Bea", "Cy" }, import.Items.Select(x => x.Name));
 
         import.ImportButtonCommand.Execute(null);
-        Assert.Equal("No contacts selected", await Phone.Alert("Warning"));
+        Assert.Equal("No contacts selected", Phone.Alert("Warning"));
         import.SearchText = "b";
         Assert.Equal(new[] { "Bob", "Bea" }, import.Items.Select(x => x.Name));
         import.Items.ForEach(x => x.IsSelected = true);
         import.ImportButtonCommand.Execute(null);
-        await Phone.Alert("Complete");
-        var names = (await new ClientsServices().GetNotPassedClients()).Select(x => x.FirstName + x.PhoneNumber).OrderBy(x => x);
+        Phone.Alert("Complete");
+        var names = (Phone.Wait(new ClientsServices().GetNotPassedClients())).Select(x => x.FirstName + x.PhoneNumber).OrderBy(x => x);
         Assert.Equal(new[] { "Ann0711", "Bea0733", "Bob0722" }, names);
-        await Phone.Until(() => import.Items.Select(x => x.Name).SequenceEqual(new[] { "Cy" }), "imported contacts gone from the list");
-        await Phone.Navigation.PopAsync();
+        Phone.Until(() => import.Items.Select(x => x.Name).SequenceEqual(new[] { "Cy" }), "imported contacts gone from the list");
+        Phone.Navigation.PopAsync();
 
         CrossPermissions.Status = PluginStatus.Denied;
         Permissions.Answer = Xamarin.Essentials.PermissionStatus.Denied;
         try
         {
             students.ImportCommand.Execute(null);
-            Assert.Equal("Contacts cannot be imported without permission to access contact", await Phone.Alert("Warning"));
-            await Phone.Until(() => Phone.Top is ClientsPage, "back to the students");
+            Assert.Equal("Contacts cannot be imported without permission to access contact", Phone.Alert("Warning"));
+            Phone.Until(() => Phone.Top is ClientsPage, "back to the students");
         }
         finally
         {
@@ -115,20 +115,21 @@ public class StudentTests
     }
 
     [Fact]
-    public async Task J8_details_show_totals_and_charts_and_the_lessons_tab_guards_past_lessons()
+    public void J8_details_show_totals_and_charts_and_the_lessons_tab_guards_past_lessons()
     {
-        await Phone.StartClean();
-        var ann = await Student("Ann", "0711");
-        var past = await Lesson(ann, DateTime.Now.AddDays(-1), 20);
-        await Lesson(ann, DateTime.Now.AddMonths(-1), 30);
-        var future = await Lesson(ann, DateTime.Now.AddDays(2), 40);
-        var details = await OpenDetails(await OpenStudents(), "Ann");
+        Phone.StartClean();
+        var ann = Student("Ann", "0711");
+        var past = Lesson(ann, DateTime.Now.AddDays(-1), 20);
+        Lesson(ann, DateTime.Now.AddMonths(-1), 30);
+        var future = Lesson(ann, DateTime.Now.AddDays(2), 40);
+        var details = OpenDetails(OpenStudents(), "Ann");
 
         var stats = details.StudentStatsVm;
-        await Phone.Until(() => stats.TotalLessonCount == 2 && stats.TotalRevenue == 50 && stats.LessonsInPastCount != null
+        Phone.Until(() => stats.TotalLessonCount == 2 && stats.TotalRevenue == 50 && stats.LessonsInPastCount != null
                                 && stats.LessonsInPastRevenue != null && details.Lessons.Count == 3, "totals, charts and lessons");
         var charts = ((ClientDetailTabbedPage)Phone.Top).Children[0].Descendants().OfType<SfChart>().ToList();
         Assert.Equal(2, charts.Count);
+        Phone.Until(() => charts.All(chart => chart.Series[0].ItemsSource != null), "charts drawn");
         var counts = charts[0].Series[0].ItemsSource.Cast<ChartDataPoint>().ToList();
         var revenue = charts[1].Series[0].ItemsSource.Cast<ChartDataPoint>().ToList();
         Assert.Equal(12, counts.Count);
@@ -137,129 +138,128 @@ public class StudentTests
         Assert.Equal(new[] { future.Id, past.Id }, details.Lessons.Take(2).Select(x => x.Id));
 
         details.LessonItemTapped.Execute(details.Lessons[1]);
-        Assert.Equal("Cannot modify lessons in the past", await Phone.Alert("Warning"));
+        Assert.Equal("Cannot modify lessons in the past", Phone.Alert("Warning"));
         details.LessonItemTapped.Execute(details.Lessons[0]);
-        await Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
+        Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
         Assert.Equal(future.Id, ((CreateLessonViewModel)Phone.Top.BindingContext).Lesson.Id);
-        await Phone.Navigation.PopAsync();
+        Phone.Navigation.PopAsync();
 
         details.AddLessonCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is CreateLessonPage, "new lesson page");
+        Phone.Until(() => Phone.Top is CreateLessonPage, "new lesson page");
         var form = (CreateLessonViewModel)Phone.Top.BindingContext;
-        await Phone.Until(() => form.SelectedStudent?.Id == ann.Id, "the student chosen");
+        Phone.Until(() => form.SelectedStudent?.Id == ann.Id, "the student chosen");
         Assert.Single(form.Students);
         Assert.Equal(0, form.Lesson.Id);
     }
 
     [Fact]
-    public async Task J9_edit_student_requires_name_and_phone_and_marking_passed_archives_the_student()
+    public void J9_edit_student_requires_name_and_phone_and_marking_passed_archives_the_student()
     {
-        await Phone.StartClean();
-        var ann = await Student("Ann", "0711");
-        await Student("Bob", "0722");
-        var past = await Lesson(ann, DateTime.Now.AddDays(-3), 20);
-        await Lesson(ann, DateTime.Now.AddDays(3), 20);
-        var students = await OpenStudents();
-        var details = await OpenDetails(students, "Ann");
+        Phone.StartClean();
+        var ann = Student("Ann", "0711");
+        Student("Bob", "0722");
+        var past = Lesson(ann, DateTime.Now.AddDays(-3), 20);
+        Lesson(ann, DateTime.Now.AddDays(3), 20);
+        var students = OpenStudents();
+        var details = OpenDetails(students, "Ann");
 
         details.EditClientItemCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is EditClientPage, "edit page");
+        Phone.Until(() => Phone.Top is EditClientPage, "edit page");
         var edit = (EditClientViewModel)Phone.Top.BindingContext;
-        await Phone.Until(() => edit.Name == "Ann", "student loaded");
+        Phone.Until(() => edit.Name == "Ann", "student loaded");
         edit.Name = " ";
         Assert.False(edit.SaveCommand.CanExecute(null));
         edit.Name = "Anne";
         edit.PhoneNumber = "";
         edit.SaveCommand.Execute(null);
-        Assert.Equal("Mobile number cannot be empty", await Phone.Alert("Not Saved"));
+        Assert.Equal("Mobile number cannot be empty", Phone.Alert("Not Saved"));
         edit.PhoneNumber = "0712";
         edit.SaveCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is ClientDetailTabbedPage && details.SelectedClient.FirstName == "Anne", "saved and shown");
-        Assert.Equal("0712", (await new ClientsServices().GetById(ann.Id)).PhoneNumber);
+        Phone.Until(() => Phone.Top is ClientDetailTabbedPage && details.SelectedClient.FirstName == "Anne", "saved and shown");
+        Assert.Equal("0712", (Phone.Wait(new ClientsServices().GetById(ann.Id))).PhoneNumber);
 
         details.EditClientItemCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is EditClientPage, "edit page");
+        Phone.Until(() => Phone.Top is EditClientPage, "edit page");
         edit = (EditClientViewModel)Phone.Top.BindingContext;
-        await Phone.Until(() => edit.Name == "Anne", "student loaded");
-        await Task.Delay(100); // the rest of the student's fields land just after the name
+        Phone.Until(() => edit.Name == "Anne", "student loaded");
         edit.Passed = true;
         edit.SaveCommand.Execute(null);
-        Assert.Contains("mark this student as passed", await Phone.Alert("Warning"));
-        await Phone.Until(() => Phone.Top is ClientDetailTabbedPage, "back to the details");
-        var saved = await new ClientsServices().GetById(ann.Id);
+        Assert.Contains("mark this student as passed", Phone.Alert("Warning"));
+        Phone.Until(() => Phone.Top is ClientDetailTabbedPage, "back to the details");
+        var saved = Phone.Wait(new ClientsServices().GetById(ann.Id));
         Assert.True(saved.Passed);
         Assert.True(saved.PassDate > DateTime.Now.AddMinutes(-1));
-        Assert.Equal(new[] { past.Id }, (await new LessonsServices().GetAllLessonsByStudentId(ann.Id)).Select(x => x.Id));
-        await Phone.Navigation.PopAsync();
-        await Phone.Until(() => students.Items.Select(x => x.FirstName).SequenceEqual(new[] { "Bob" }), "passed student gone from the list");
+        Assert.Equal(new[] { past.Id }, (Phone.Wait(new LessonsServices().GetAllLessonsByStudentId(ann.Id))).Select(x => x.Id));
+        Phone.Navigation.PopAsync();
+        Phone.Until(() => students.Items.Select(x => x.FirstName).SequenceEqual(new[] { "Bob" }), "passed student gone from the list");
     }
 
     [Fact]
-    public async Task J10_deleting_a_student_after_confirming_removes_all_their_rows()
+    public void J10_deleting_a_student_after_confirming_removes_all_their_rows()
     {
-        await Phone.StartClean();
-        var ann = await Student("Ann", "0711");
-        await Student("Bob", "0722");
-        await Lesson(ann, DateTime.Now.AddDays(3), 20);
-        await new StudentNoteServices().Save(new NoteDataModel { StudentId = ann.Id, NoteContent = "note", Date = DateTime.Now });
-        var students = await OpenStudents();
-        var details = await OpenDetails(students, "Ann");
-        await Phone.Until(() => new ProgressReportServices().GetByStudentId(ann.Id).Result != null, "progress report made");
-        await new ProgressReportServices().AddUpdateSectionNote(new global::DataServices.Domain.ProgressReportSectionNote { StudentId = ann.Id, SectionName = "Basic", Note = "n" });
+        Phone.StartClean();
+        var ann = Student("Ann", "0711");
+        Student("Bob", "0722");
+        Lesson(ann, DateTime.Now.AddDays(3), 20);
+        Phone.Wait(new StudentNoteServices().Save(new NoteDataModel { StudentId = ann.Id, NoteContent = "note", Date = DateTime.Now }));
+        var students = OpenStudents();
+        var details = OpenDetails(students, "Ann");
+        Phone.Until(() => Phone.Wait(new ProgressReportServices().GetByStudentId(ann.Id)) != null, "progress report made");
+        Phone.Wait(new ProgressReportServices().AddUpdateSectionNote(new global::DataServices.Domain.ProgressReportSectionNote { StudentId = ann.Id, SectionName = "Basic", Note = "n" }));
 
         PhonePlatform.Answer = alert => false;
         details.DeleteClientItemCommand.Execute(null);
-        await Phone.Alert("Warning");
-        await Phone.Until(() => Phone.Top is ClientsPage, "back to the students");
-        Assert.NotNull(await new ClientsServices().GetById(ann.Id));
+        Phone.Alert("Warning");
+        Phone.Until(() => Phone.Top is ClientsPage, "back to the students");
+        Assert.NotNull(Phone.Wait(new ClientsServices().GetById(ann.Id)));
 
         PhonePlatform.Answer = alert => true;
-        details = await OpenDetails(students, "Ann");
-        await Phone.Until(() => details.Lessons.Count == 1 && details.PerformanceVm.ProgressReport.StrudentId == ann.Id, "details loaded");
+        details = OpenDetails(students, "Ann");
+        Phone.Until(() => details.Lessons.Count == 1 && details.PerformanceVm.ProgressReport.StrudentId == ann.Id, "details loaded");
         details.DeleteClientItemCommand.Execute(null);
-        Assert.Contains("all data for this user will be deleted", await Phone.Alert("Warning"));
-        await Phone.Until(() => Phone.Top is ClientsPage && students.Items.Count == 1, "student gone");
-        Assert.Null(await new ClientsServices().GetById(ann.Id));
-        Assert.Empty(await new LessonsServices().GetAllLessonsByStudentId(ann.Id));
-        Assert.Empty(await new StudentNoteServices().GetNotesForStudentById(ann.Id));
-        Assert.Null(await new ProgressReportServices().GetByStudentId(ann.Id));
-        Assert.Empty(await new ProgressReportServices().GetProgressReportNotesForStudent(ann.Id));
+        Assert.Contains("all data for this user will be deleted", Phone.Alert("Warning"));
+        Phone.Until(() => Phone.Top is ClientsPage && students.Items.Count == 1, "student gone");
+        Assert.Null(Phone.Wait(new ClientsServices().GetById(ann.Id)));
+        Assert.Empty(Phone.Wait(new LessonsServices().GetAllLessonsByStudentId(ann.Id)));
+        Assert.Empty(Phone.Wait(new StudentNoteServices().GetNotesForStudentById(ann.Id)));
+        Assert.Null(Phone.Wait(new ProgressReportServices().GetByStudentId(ann.Id)));
+        Assert.Empty(Phone.Wait(new ProgressReportServices().GetProgressReportNotesForStudent(ann.Id)));
     }
 
     [Fact]
-    public async Task J11_notes_are_listed_newest_first_added_edited_and_deleted()
+    public void J11_notes_are_listed_newest_first_added_edited_and_deleted()
     {
-        await Phone.StartClean();
-        var ann = await Student("Ann", "0711");
-        await new StudentNoteServices().Save(new NoteDataModel { StudentId = ann.Id, NoteContent = "old", Date = DateTime.Now.AddDays(-2) });
-        var details = await OpenDetails(await OpenStudents(), "Ann");
+        Phone.StartClean();
+        var ann = Student("Ann", "0711");
+        Phone.Wait(new StudentNoteServices().Save(new NoteDataModel { StudentId = ann.Id, NoteContent = "old", Date = DateTime.Now.AddDays(-2) }));
+        var details = OpenDetails(OpenStudents(), "Ann");
         var notes = details.NotesVm;
-        await Phone.Until(() => notes.StudentNotesList.Count == 1, "note listed");
+        Phone.Until(() => notes.StudentNotesList.Count == 1, "note listed");
 
         notes.AddNoteCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is StudentAddNote, "note page");
+        Phone.Until(() => Phone.Top is StudentAddNote, "note page");
         var note = (StudentAddNoteViewModel)Phone.Top.BindingContext;
         note.AddNoteCommand.Execute(null);
-        Assert.Equal("Cannot save empty note", await Phone.Alert("Empty Note"));
+        Assert.Equal("Cannot save empty note", Phone.Alert("Empty Note"));
         note.NoteContent = "new";
         note.AddNoteCommand.Execute(null);
-        await Phone.Until(() => Phone.Top is ClientDetailTabbedPage && notes.StudentNotesList.Count == 2, "note added");
+        Phone.Until(() => Phone.Top is ClientDetailTabbedPage && notes.StudentNotesList.Count == 2, "note added");
         Assert.Equal(new[] { "new", "old" }, notes.StudentNotesList.Select(x => x.NoteContent));
 
         notes.NoteItemTapped.Execute(notes.StudentNotesList[1]);
-        await Phone.Until(() => Phone.Top is StudentAddNote, "note page");
+        Phone.Until(() => Phone.Top is StudentAddNote, "note page");
         note = (StudentAddNoteViewModel)Phone.Top.BindingContext;
-        await Phone.Until(() => note.NoteContent == "old" && note.DeleteVisible, "note loaded");
+        Phone.Until(() => note.NoteContent == "old" && note.DeleteVisible, "note loaded");
         note.NoteContent = "edited";
         note.AddNoteCommand.Execute(null);
-        await Phone.Until(() => notes.StudentNotesList.Select(x => x.NoteContent).SequenceEqual(new[] { "new", "edited" }), "note edited");
+        Phone.Until(() => notes.StudentNotesList.Select(x => x.NoteContent).SequenceEqual(new[] { "new", "edited" }), "note edited");
 
         notes.NoteItemTapped.Execute(notes.StudentNotesList[0]);
-        await Phone.Until(() => Phone.Top is StudentAddNote, "note page");
+        Phone.Until(() => Phone.Top is StudentAddNote, "note page");
         note = (StudentAddNoteViewModel)Phone.Top.BindingContext;
-        await Phone.Until(() => note.DeleteVisible, "note loaded");
+        Phone.Until(() => note.DeleteVisible, "note loaded");
         note.DeleteCommand.Execute(null);
-        Assert.Contains("delete this comment", await Phone.Alert("Delete?"));
-        await Phone.Until(() => notes.StudentNotesList.Select(x => x.NoteContent).SequenceEqual(new[] { "edited" }), "note deleted");
+        Assert.Contains("delete this comment", Phone.Alert("Delete?"));
+        Phone.Until(() => notes.StudentNotesList.Select(x => x.NoteContent).SequenceEqual(new[] { "edited" }), "note deleted");
     }
 }

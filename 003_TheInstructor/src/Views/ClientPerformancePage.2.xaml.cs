@@ -17,7 +17,7 @@ namespace TheInstructor.Views
             // clamped to 0..1, so PercentageProgress is read as a fraction, not 0..100.
             progress.SetBinding(ProgressBar.ProgressProperty, "PerformanceVm.PercentageProgress", BindingMode.TwoWay);
 
-            var addNoteButton = new Button();
+            var addNoteButton = new Button { CommandParameter = "Basic" };
             addNoteButton.SetBinding(Button.CommandProperty, "PerformanceVm.AddNoteSectionCommand");
 
             var sectionEditor = new Editor();

@@ -15,7 +15,7 @@ namespace TheInstructor.Views
             useOfSignals.SetBinding(Stepper.ValueProperty, "PerformanceVm.UseOfSignals");
             layout.Children.Add(useOfSignals);
 
-            layout.Children.Add(CreateNoteButton());
+            layout.Children.Add(CreateNoteButton("Mspgl"));
             layout.Children.Add(CreateNoteEditor("PerformanceVm.SectionMspgl", "PerformanceVm.SectionMspglVisibility"));
 
             layout.Children.Add(CreateScoreRow("PerformanceVm.Mspgl_Mirrors"));
@@ -25,7 +25,7 @@ namespace TheInstructor.Views
             layout.Children.Add(CreateScoreRow("PerformanceVm.Mspgl_Gear"));
             layout.Children.Add(CreateScoreRow("PerformanceVm.Mspgl_Look"));
 
-            layout.Children.Add(CreateNoteButton());
+            layout.Children.Add(CreateNoteButton("Approaching Junctions"));
             layout.Children.Add(CreateNoteEditor("PerformanceVm.SectionApproachingJunctions", "PerformanceVm.SectionApproachingJunctionsVisibility"));
 
             layout.Children.Add(CreateScoreRow("PerformanceVm.ApproachingJunctions_TurningLeft"));
@@ -34,9 +34,9 @@ namespace TheInstructor.Views
             return layout;
         }
 
-        private static View CreateNoteButton()
+        private static View CreateNoteButton(string sectionName)
         {
-            var button = new Button();
+            var button = new Button { CommandParameter = sectionName };
             button.SetBinding(Button.CommandProperty, "PerformanceVm.AddNoteSectionCommand");
             return button;
         }

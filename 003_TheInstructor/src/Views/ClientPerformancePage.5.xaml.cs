@@ -17,16 +17,16 @@ namespace TheInstructor.Views
 
             AddScoreRow(layout, "PerformanceVm.Roundabouts_TurningRight");
             AddScoreRow(layout, "PerformanceVm.Roundabouts_RoadAhead");
-            layout.Children.Add(CreateAddNoteButton());
+            layout.Children.Add(CreateAddNoteButton("Roundabouts"));
 
             var defensiveDrivingHeader = new Label();
             defensiveDrivingHeader.SetBinding(Label.TextProperty, "PerformanceVm.SectionDefensiveDriving");
             layout.Children.Add(defensiveDrivingHeader);
 
             var defensiveDriving = new StackLayout();
-            // Only the defensive driving rows and their note button are hidden. The header above
-            // stays visible, so the section can still be found when collapsed.
-            defensiveDriving.SetBinding(IsVisibleProperty, "PerformanceVm.SectionDefensiveDrivingVisibility");
+            // The header shows the section's note when it has one; the rows and their note button
+            // are always shown, so a note can be added and every score changed.
+            defensiveDrivingHeader.SetBinding(IsVisibleProperty, "PerformanceVm.SectionDefensiveDrivingVisibility");
 
             AddScoreRow(defensiveDriving, "PerformanceVm.DefensiveDriving_MeetingTraffic");
             AddScoreRow(defensiveDriving, "PerformanceVm.DefensiveDriving_CrossingTraffic");
@@ -35,9 +35,9 @@ namespace TheInstructor.Views
             AddScoreRow(defensiveDriving, "PerformanceVm.DefensiveDriving_TrafficLights");
             AddScoreRow(defensiveDriving, "PerformanceVm.DefensiveDriving_DrivingInTheDark");
             AddScoreRow(defensiveDriving, "PerformanceVm.DefensiveDriving_WeatherConditions");
-            defensiveDriving.Children.Add(CreateAddNoteButton());
+            defensiveDriving.Children.Add(CreateAddNoteButton("Defensive Driving"));
 
-            // The nested layout is added after the header so hiding it leaves the order unchanged.
+            // The nested layout is added after the header.
             layout.Children.Add(defensiveDriving);
 
             var manoeuvresHeader = new Label();
@@ -65,10 +65,10 @@ namespace TheInstructor.Views
             parent.Children.Add(row);
         }
 
-        private static Button CreateAddNoteButton()
+        private static Button CreateAddNoteButton(string sectionName)
         {
-            var button = new Button();
-            // Every note button binds the same command with no parameter.
+            // Every note button binds the same command; its parameter names the section.
+            var button = new Button { CommandParameter = sectionName };
             button.SetBinding(Button.CommandProperty, "PerformanceVm.AddNoteSectionCommand");
             return button;
         }

@@ -7,7 +7,8 @@ namespace TheInstructor.Views
 {
     /// <summary>
     /// A progress-report section: its note (Title, shown when DisplayAndAllowSelection is true),
-    /// a button that runs PerformCommand to add a note, and four check boxes over skill scores.
+    /// a button that runs PerformCommand with PerformCommandParameter (the section's name) to add
+    /// a note, and four check boxes over skill scores.
     /// Each score is marked in two steps of 5: an odd box ticks the first half (0 or 5), the even
     /// box after it the second (5 or 10).
     /// </summary>
@@ -21,6 +22,9 @@ namespace TheInstructor.Views
 
         public static readonly BindableProperty PerformCommandProperty =
             BindableProperty.Create(nameof(PerformCommand), typeof(ICommand), typeof(VerticalStackLayoutWithCheckboxes));
+
+        public static readonly BindableProperty PerformCommandParameterProperty =
+            BindableProperty.Create(nameof(PerformCommandParameter), typeof(object), typeof(VerticalStackLayoutWithCheckboxes));
 
         public static readonly BindableProperty Checkbox1ValueProperty = ScoreProperty(nameof(Checkbox1Value));
         public static readonly BindableProperty Checkbox2ValueProperty = ScoreProperty(nameof(Checkbox2Value));
@@ -36,12 +40,13 @@ namespace TheInstructor.Views
 
             var addNoteButton = new Button { Text = "Add note" };
             addNoteButton.SetBinding(Button.CommandProperty, new Binding(nameof(PerformCommand), source: this));
+            addNoteButton.SetBinding(Button.CommandParameterProperty, new Binding(nameof(PerformCommandParameter), source: this));
             Children.Add(addNoteButton);
 
-            Children.Add(CheckBoxFor(nameof(Checkbox1Value), 5));
-            Children.Add(CheckBoxFor(nameof(Checkbox2Value), 10));
-            Children.Add(CheckBoxFor(nameof(Checkbox3Value), 5));
-            Children.Add(CheckBoxFor(nameof(Checkbox4Value), 10));
+            Children.Add(CheckBoxFor(Checkbox1ValueProperty, 5));
+            Children.Add(CheckBoxFor(Checkbox2ValueProperty, 10));
+            Children.Add(CheckBoxFor(Checkbox3ValueProperty, 5));
+            Children.Add(CheckBoxFor(Checkbox4ValueProperty, 10));
         }
 
         public string Title
@@ -60,6 +65,12 @@ namespace TheInstructor.Views
         {
             get => (ICommand)GetValue(PerformCommandProperty);
             set => SetValue(PerformCommandProperty, value);
+        }
+
+        public object PerformCommandParameter
+        {
+            get => GetValue(PerformCommandParameterProperty);
+            set => SetValue(PerformCommandParameterProperty, value);
         }
 
         public int Checkbox1Value
@@ -89,29 +100,36 @@ namespace TheInstructor.Views
         private static BindableProperty ScoreProperty(string name) =>
             BindableProperty.Create(name, typeof(int), typeof(VerticalStackLayoutWithCheckboxes), 0, BindingMode.TwoWay);
 
-        private CheckBox CheckBoxFor(string scoreName, int tickedScore)
+        /// <summary>
+        /// The box shows whether the score has reached its step; ticking raises the score to the
+        /// step, unticking lowers it to the step below. A box that already agrees with the score
+        /// leaves it as it is.
+        /// </summary>
+        private CheckBox CheckBoxFor(BindableProperty scoreProperty, int step)
         {
             var box = new CheckBox();
             box.SetBinding(CheckBox.IsCheckedProperty,
-                new Binding(scoreName, BindingMode.TwoWay, new ScoreStepConverter(tickedScore), source: this));
+                new Binding(scoreProperty.PropertyName, BindingMode.OneWay, new ScoreStepConverter(step), source: this));
+            box.CheckedChanged += (sender, e) =>
+            {
+                var score = (int)GetValue(scoreProperty);
+                var marked = e.Value ? Math.Max(score, step) : Math.Min(score, step - 5);
+                if (marked != score) SetValue(scoreProperty, marked);
+            };
             return box;
         }
 
-        /// <summary>
-        /// A box is ticked once the score reaches its step; ticking gives the step, unticking the
-        /// step below it.
-        /// </summary>
         private class ScoreStepConverter : IValueConverter
         {
-            private readonly int _tickedScore;
+            private readonly int _step;
 
-            public ScoreStepConverter(int tickedScore) => _tickedScore = tickedScore;
+            public ScoreStepConverter(int step) => _step = step;
 
             public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-                value is int score && score >= _tickedScore;
+                value is int score && score >= _step;
 
             public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
-                value is true ? _tickedScore : _tickedScore - 5;
+                throw new NotSupportedException();
         }
     }
 }
