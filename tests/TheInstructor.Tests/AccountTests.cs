@@ -163,23 +163,7 @@ public class AccountTests
     public void J14_backup_page_checks_the_trial_once_it_is_over_and_nothing_is_paid()
     {
         StartSignedOut();
-        var applicationData = new ApplicationDataServices();
-        var record = Phone.Wait(applicationData.ApplicationData());
-        record.UserAccountStartDate = DateTime.UtcNow.AddDays(-91);
-        record.SubscriptionEndDate = null;
-        Phone.Wait(applicationData.Save(record));
-        try
-        {
-            Phone.OpenFromMenu<BackupRestorePage>("Backup and Restore");
-            Assert.Contains("Your trial period of 90 days has expired", Phone.Alert("Confirm"));
-            Assert.Equal("Billing seems to be unavailable, please try again later.", Phone.Alert("Purchase Error"));
-            Phone.Until(() => Phone.Top is FlyoutPageMaster, "back to the menu");
-        }
-        finally
-        {
-            record.UserAccountStartDate = DateTime.UtcNow;
-            Phone.Wait(applicationData.Save(record));
-        }
+        Phone.OpenWithTrialOver<BackupRestorePage>("Backup and Restore");
     }
 
     [Fact]

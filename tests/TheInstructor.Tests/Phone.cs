@@ -58,6 +58,31 @@ internal static class Phone
         return (T)Top;
     }
 
+    /// <summary>
+    /// Opens the page once the 90-day trial is over with nothing paid: the purchase it offers
+    /// fails with the billing stand-in's answer and the page closes.
+    /// </summary>
+    public static void OpenWithTrialOver<T>(string title) where T : Page
+    {
+        var applicationData = new Services.HelperClassesForDataServices.ApplicationDataServices();
+        var record = Wait(applicationData.ApplicationData());
+        record.UserAccountStartDate = DateTime.UtcNow.AddDays(-91);
+        record.SubscriptionEndDate = null;
+        Wait(applicationData.Save(record));
+        try
+        {
+            OpenFromMenu<T>(title);
+            Assert.Contains("Your trial period of 90 days has expired", Alert("Confirm"));
+            Assert.Equal("Billing seems to be unavailable, please try again later.", Alert("Purchase Error"));
+            Until(() => Top is Views.FlyoutPageMaster, "back to the menu");
+        }
+        finally
+        {
+            record.UserAccountStartDate = DateTime.UtcNow;
+            Wait(applicationData.Save(record));
+        }
+    }
+
     /// <summary>Waits, running the main loop, until the condition holds, as a user waits for the screen to settle.</summary>
     public static void Until(Func<bool> condition, string what) =>
         Assert.True(PhonePlatform.RunUntil(condition, TimeSpan.FromSeconds(10)), "timed out waiting for " + what);

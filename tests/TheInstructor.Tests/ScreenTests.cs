@@ -44,22 +44,7 @@ public class ScreenTests
         Assert.Contains("2", figures);
         Phone.Navigation.PopAsync();
 
-        var applicationData = new ApplicationDataServices();
-        var record = Phone.Wait(applicationData.ApplicationData());
-        record.UserAccountStartDate = DateTime.UtcNow.AddDays(-91);
-        Phone.Wait(applicationData.Save(record));
-        try
-        {
-            Phone.OpenFromMenu<DashboardTabbedPage>("Dashboard");
-            Assert.Contains("Your trial period of 90 days has expired", Phone.Alert("Confirm"));
-            Assert.Equal("Billing seems to be unavailable, please try again later.", Phone.Alert("Purchase Error"));
-            Phone.Until(() => Phone.Top is FlyoutPageMaster, "back to the menu");
-        }
-        finally
-        {
-            record.UserAccountStartDate = DateTime.UtcNow;
-            Phone.Wait(applicationData.Save(record));
-        }
+        Phone.OpenWithTrialOver<DashboardTabbedPage>("Dashboard");
     }
 
     [Fact]
