@@ -11,21 +11,6 @@ namespace TheInstructor.Tests;
 
 public class LessonTests
 {
-    private static ClientDataModel Student(string name, string phone)
-    {
-        var student = new ClientDataModel { FirstName = name, PhoneNumber = phone, Address = name + " Street" };
-        Phone.Wait(new ClientsServices().Save(student));
-        return student;
-    }
-
-    private static LessonDataModel Lesson(ClientDataModel student, DateTime start, double hours = 1, double price = 30)
-    {
-        var lesson = new LessonDataModel { StudentId = student.Id, StudentName = student.FirstName, StudentAddress = student.Address,
-            StartDateTime = start, EndDateTime = start.AddHours(hours), Price = price };
-        Phone.Wait(new LessonsServices().Save(lesson));
-        return lesson;
-    }
-
     private static CalendarTabbedPage Bookings() =>
         (CalendarTabbedPage)((NavigationPage)((FlyoutPageMaster)Phone.Navigation.RootPage).Detail).RootPage;
 
@@ -46,10 +31,10 @@ public class LessonTests
         Phone.Until(() => Phone.Top is ImportClientsPage, "import page");
         Phone.Navigation.PopAsync();
 
-        var ann = Student("Ann", "0711");
-        var later = Lesson(ann, DateTime.Now.AddHours(5));
-        var soon = Lesson(ann, DateTime.Now.AddHours(2));
-        Lesson(ann, DateTime.Now.AddHours(30));
+        var ann = Phone.Student("Ann", "0711");
+        var later = Phone.Lesson(ann, DateTime.Now.AddHours(5));
+        var soon = Phone.Lesson(ann, DateTime.Now.AddHours(2));
+        Phone.Lesson(ann, DateTime.Now.AddHours(30));
         lessons.LoadLessonsCommand.Execute(null);
         Phone.Until(() => lessons.Lessons.Count == 2 && lessons.ShowAddLessonButton, "two lessons");
         Assert.Equal(new[] { soon.Id, later.Id }, lessons.Lessons.Select(x => x.Id));
@@ -73,11 +58,11 @@ public class LessonTests
     public void J4_diary_shows_future_lessons_creates_on_empty_cells_opens_and_reschedules_by_drop()
     {
         Phone.StartClean();
-        var ann = Student("Ann", "0721");
+        var ann = Phone.Student("Ann", "0721");
         var day = DateTime.Today.AddDays(3);
-        var booked = Lesson(ann, day.AddHours(10));
-        var other = Lesson(ann, day.AddHours(14));
-        Lesson(ann, DateTime.Now.AddDays(-2));
+        var booked = Phone.Lesson(ann, day.AddHours(10));
+        var other = Phone.Lesson(ann, day.AddHours(14));
+        Phone.Lesson(ann, DateTime.Now.AddDays(-2));
         var bookings = Bookings();
         var diary = ((CalendarTabbedPageViewModel)bookings.BindingContext).CalendarViewModel;
         var schedule = ((CalendarsPage)bookings.Children[1]).Schedule;
@@ -125,10 +110,10 @@ Phone.Until(() => Composed("0721", $"Hi Ann, your lesson has been Updated. It wi
     public void J5_lesson_page_validates_saves_with_the_students_details_updates_and_deletes()
     {
         Phone.StartClean();
-        var ann = Student("Ann", "0731");
-        var bob = Student("Bob", "0732");
+        var ann = Phone.Student("Ann", "0731");
+        var bob = Phone.Student("Bob", "0732");
         var day = DateTime.Today.AddDays(5);
-        Lesson(bob, day.AddHours(11), price: 20);
+        Phone.Lesson(bob, day.AddHours(11), price: 20);
         var upcoming = ((CalendarTabbedPageViewModel)Bookings().BindingContext).UpcomingJobsViewModel;
 
         upcoming.AddLessonCommand.Execute(null);

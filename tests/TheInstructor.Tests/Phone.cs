@@ -1,4 +1,6 @@
 using FormsStandIn;
+using Services.HelperClassesForDataServices;
+using TheInstructor.DataServices.Domain;
 using Services.HelperClasses;
 using Services.HelperClasses.Firebase;
 using Services.HelperClasses.InAppBillingHelpers;
@@ -81,6 +83,23 @@ internal static class Phone
             record.UserAccountStartDate = DateTime.UtcNow;
             Wait(applicationData.Save(record));
         }
+    }
+
+    /// <summary>A student as the students page stores one.</summary>
+    public static ClientDataModel Student(string name, string phone, bool passed = false)
+    {
+        var student = new ClientDataModel { FirstName = name, PhoneNumber = phone, Address = name + " Street", Passed = passed };
+        Wait(new ClientsServices().Save(student));
+        return student;
+    }
+
+    /// <summary>A lesson of the student as the lesson page stores one.</summary>
+    public static LessonDataModel Lesson(ClientDataModel student, DateTime start, double hours = 1, double price = 30)
+    {
+        var lesson = new LessonDataModel { StudentId = student.Id, StudentName = student.FirstName, StudentAddress = student.Address,
+            StartDateTime = start, EndDateTime = start.AddHours(hours), Price = price };
+        Wait(new LessonsServices().Save(lesson));
+        return lesson;
     }
 
     /// <summary>Waits, running the main loop, until the condition holds, as a user waits for the screen to settle.</summary>

@@ -14,20 +14,6 @@ namespace TheInstructor.Tests;
 
 public class StudentTests
 {
-    private static ClientDataModel Student(string name, string phone, bool passed = false)
-    {
-        var student = new ClientDataModel { FirstName = name, PhoneNumber = phone, Address = name + " Road", Passed = passed };
-        Phone.Wait(new ClientsServices().Save(student));
-        return student;
-    }
-
-    private static LessonDataModel Lesson(ClientDataModel student, DateTime start, double price)
-    {
-        var lesson = new LessonDataModel { StudentId = student.Id, StudentName = student.FirstName, StartDateTime = start, EndDateTime = start.AddHours(1), Price = price };
-        Phone.Wait(new LessonsServices().Save(lesson));
-        return lesson;
-    }
-
     private static ClientsViewModel OpenStudents()
     {
         var students = (ClientsViewModel)(Phone.OpenFromMenu<ClientsPage>("Students")).BindingContext;
@@ -46,8 +32,8 @@ public class StudentTests
     public void J6_students_lists_the_not_passed_by_name_searches_adds_and_opens()
     {
         Phone.StartClean();
-        foreach (var name in new[] { "Zoe", "Amy", "Dan", "Eve", "Ben" }) Student(name, "07" + name);
-        Student("Old", "0700", passed: true);
+        foreach (var name in new[] { "Zoe", "Amy", "Dan", "Eve", "Ben" }) Phone.Student(name, "07" + name);
+        Phone.Student("Old", "0700", passed: true);
         var students = OpenStudents();
         Assert.Equal(new[] { "Amy", "Ben", "Dan", "Eve", "Zoe" }, students.Items.Select(x => x.FirstName));
         Assert.False(students.SearchVisible);
@@ -76,7 +62,7 @@ public class StudentTests
     public void J7_import_offers_contacts_not_yet_students_and_imports_the_ticked_ones()
     {
         Phone.StartClean();
-        Student("Ann", "0711");
+        Phone.Student("Ann", "0711");
         Contacts.AddressBook.Clear();
         Contacts.AddressBook.AddRange(new[] { new Contact("Ann Mobile", "0711"), new Contact("Bob", "0722"), new Contact("Bea", "0733"), new Contact("Cy", "0744") });
         var students = OpenStudents();
@@ -118,10 +104,10 @@ public class StudentTests
     public void J8_details_show_totals_and_charts_and_the_lessons_tab_guards_past_lessons()
     {
         Phone.StartClean();
-        var ann = Student("Ann", "0711");
-        var past = Lesson(ann, DateTime.Now.AddDays(-1), 20);
-        Lesson(ann, DateTime.Now.AddMonths(-1), 30);
-        var future = Lesson(ann, DateTime.Now.AddDays(2), 40);
+        var ann = Phone.Student("Ann", "0711");
+        var past = Phone.Lesson(ann, DateTime.Now.AddDays(-1), price: 20);
+        Phone.Lesson(ann, DateTime.Now.AddMonths(-1), price: 30);
+        var future = Phone.Lesson(ann, DateTime.Now.AddDays(2), price: 40);
         var details = OpenDetails(OpenStudents(), "Ann");
 
         var stats = details.StudentStatsVm;
@@ -156,10 +142,10 @@ public class StudentTests
     public void J9_edit_student_requires_name_and_phone_and_marking_passed_archives_the_student()
     {
         Phone.StartClean();
-        var ann = Student("Ann", "0711");
-        Student("Bob", "0722");
-        var past = Lesson(ann, DateTime.Now.AddDays(-3), 20);
-        Lesson(ann, DateTime.Now.AddDays(3), 20);
+        var ann = Phone.Student("Ann", "0711");
+        Phone.Student("Bob", "0722");
+        var past = Phone.Lesson(ann, DateTime.Now.AddDays(-3), price: 20);
+        Phone.Lesson(ann, DateTime.Now.AddDays(3), price: 20);
         var students = OpenStudents();
         var details = OpenDetails(students, "Ann");
 
@@ -198,9 +184,9 @@ public class StudentTests
     public void J10_deleting_a_student_after_confirming_removes_all_their_rows()
     {
         Phone.StartClean();
-        var ann = Student("Ann", "0711");
-        Student("Bob", "0722");
-        Lesson(ann, DateTime.Now.AddDays(3), 20);
+        var ann = Phone.Student("Ann", "0711");
+        Phone.Student("Bob", "0722");
+        Phone.Lesson(ann, DateTime.Now.AddDays(3), price: 20);
         Phone.Wait(new StudentNoteServices().Save(new NoteDataModel { StudentId = ann.Id, NoteContent = "note", Date = DateTime.Now }));
         var students = OpenStudents();
         var details = OpenDetails(students, "Ann");
@@ -230,7 +216,7 @@ public class StudentTests
     public void J11_notes_are_listed_newest_first_added_edited_and_deleted()
     {
         Phone.StartClean();
-        var ann = Student("Ann", "0711");
+        var ann = Phone.Student("Ann", "0711");
         Phone.Wait(new StudentNoteServices().Save(new NoteDataModel { StudentId = ann.Id, NoteContent = "old", Date = DateTime.Now.AddDays(-2) }));
         var details = OpenDetails(OpenStudents(), "Ann");
         var notes = details.NotesVm;
