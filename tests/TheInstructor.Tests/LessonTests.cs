@@ -60,12 +60,20 @@ public class LessonTests
         Phone.StartClean();
         var ann = Phone.Student("Ann", "0721");
         var day = DateTime.Today.AddDays(3);
-        var booked = Phone.Lesson(ann, day.AddHours(10));
-        var other = Phone.Lesson(ann, day.AddHours(14));
-        Phone.Lesson(ann, DateTime.Now.AddDays(-2));
         var bookings = Bookings();
         var diary = ((CalendarTabbedPageViewModel)bookings.BindingContext).CalendarViewModel;
         var schedule = ((CalendarsPage)bookings.Children[1]).Schedule;
+        // The first lesson has none to copy its length from, so it keeps the cell's hour.
+        schedule.RaiseCellTapped(day.AddHours(16));
+        Phone.Until(() => Phone.Top is CreateLessonPage, "first lesson page");
+        var first = (CreateLessonViewModel)Phone.Top.BindingContext;
+        Phone.Until(() => first.PriceString == "0.00", "defaults looked up");
+        Assert.Equal(("1", "0"), (first.SelectedHoursOption, first.SelectedMinutesOption));
+        Phone.Navigation.PopAsync();
+
+        var booked = Phone.Lesson(ann, day.AddHours(10));
+        var other = Phone.Lesson(ann, day.AddHours(14));
+        Phone.Lesson(ann, DateTime.Now.AddDays(-2));
         Phone.Wait(diary.SetLessonListAndSetSchedular());
 
         Assert.Equal(new[] { booked.Id.ToString(), other.Id.ToString() }, schedule.DataSource.Select(a => a.Notes).OrderBy(n => n));
@@ -176,9 +184,16 @@ Phone.Until(() => Composed("0721", $"Hi Ann, your lesson has been Updated. It wi
 
         upcoming.LessonOpenTapped.Execute(Phone.Wait(new LessonsServices().Get(saved.Id)));
         Phone.Until(() => Phone.Top is CreateLessonPage, "lesson page");
+        PhonePlatformAnswers(false);
+        ((CreateLessonViewModel)Phone.Top.BindingContext).DeleteCommand.Execute(null);
+        Phone.Alert("Delete Lesson");
+        Phone.Pause(300);
+        Assert.IsType<CreateLessonPage>(Phone.Top);
+        PhonePlatformAnswers(true);
         ((CreateLessonViewModel)Phone.Top.BindingContext).DeleteCommand.Execute(null);
         Assert.Contains("delete this lesson", Phone.Alert("Delete Lesson"));
         Phone.Until(() => Phone.Wait(new LessonsServices().Get(saved.Id)) == null, "lesson deleted");
+        Phone.Until(() => Phone.Top is FlyoutPageMaster, "back where the lesson was opened");
         Phone.Until(() => Composed("0731", $"Hi Ann, your lesson on {day:dd-MMM} 9:00 AM has been cancelled"), "cancellation SMS");
     }
 

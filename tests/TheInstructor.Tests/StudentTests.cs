@@ -49,6 +49,8 @@ public class StudentTests
         Phone.Until(() => Phone.Top is ClientsPage && students.Items.Count == 6, "student added and listed");
         Assert.True(students.SearchVisible);
 
+        students.SearchText = "en";
+        Assert.Equal(new[] { "Ben" }, students.Items.Select(x => x.FirstName));
         students.SearchText = "e";
         Assert.Equal(new[] { "Ben", "Eve", "Zoe" }, students.Items.Select(x => x.FirstName));
         students.SearchText = "";
@@ -77,7 +79,9 @@ public class StudentTests
         Assert.Equal("No contacts selected", Phone.Alert("Warning"));
         import.SearchText = "b";
         Assert.Equal(new[] { "Bob", "Bea" }, import.Items.Select(x => x.Name));
-        import.Items.ForEach(x => x.IsSelected = true);
+        import.Items[0].IsSelected = true;
+        import.SearchText = "ea";
+        import.Items.Single().IsSelected = true;
         import.ImportButtonCommand.Execute(null);
         Phone.Alert("Complete");
         var names = (Phone.Wait(new ClientsServices().GetNotPassedClients())).Select(x => x.FirstName + x.PhoneNumber).OrderBy(x => x);
@@ -196,11 +200,11 @@ public class StudentTests
         PhonePlatform.Answer = alert => false;
         details.DeleteClientItemCommand.Execute(null);
         Phone.Alert("Warning");
-        Phone.Until(() => Phone.Top is ClientsPage, "back to the students");
+        Phone.Pause(300);
+        Assert.IsType<ClientDetailTabbedPage>(Phone.Top);
         Assert.NotNull(Phone.Wait(new ClientsServices().GetById(ann.Id)));
 
         PhonePlatform.Answer = alert => true;
-        details = OpenDetails(students, "Ann");
         Phone.Until(() => details.Lessons.Count == 1 && details.PerformanceVm.ProgressReport.StrudentId == ann.Id, "details loaded");
         details.DeleteClientItemCommand.Execute(null);
         Assert.Contains("all data for this user will be deleted", Phone.Alert("Warning"));

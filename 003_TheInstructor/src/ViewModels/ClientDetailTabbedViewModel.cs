@@ -234,8 +234,8 @@ namespace TheInstructor.ViewModels
                 var result = await Application.Current.MainPage.DisplayAlert("Warning",
                     "Are you sure you want to delete this Student? This action cannot be undone and all data for this user will be deleted",
                     "Yes", "Cancel");
-                if (result) await _clientDeleter.DeleteStudent(SelectedClient.Id);
-                // Runs whether or not the student was deleted.
+                if (!result) return;
+                await _clientDeleter.DeleteStudent(SelectedClient.Id);
                 await Application.Current.MainPage.Navigation.PopAsync();
             }
             catch (Exception ex)

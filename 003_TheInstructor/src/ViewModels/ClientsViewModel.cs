@@ -14,6 +14,7 @@ namespace TheInstructor.ViewModels
     public class ClientsViewModel : BaseViewModel
     {
         private List<ClientDataModel> _items;
+        private List<ClientDataModel> _notPassedClients = new List<ClientDataModel>();
         private string _searchText;
         private Command _importCommand;
         public readonly IClientSearchFilter _clientSearchFilter = Factory.ClientSearchFilter();
@@ -93,7 +94,7 @@ namespace TheInstructor.ViewModels
                 // ToList always builds a new list, so the Items setter's reference check always
                 // passes and the view is notified. OrderBy is stable, so students with equal first
                 // names keep the service's order.
-                Items = items.OrderBy(x => x.FirstName).ToList();
+                Items = _notPassedClients = items.OrderBy(x => x.FirstName).ToList();
                 // Counts the full unfiltered result, so the search box appears only when more than
                 // five students have not passed, e.g. 6 shows it and 5 hides it.
                 SearchVisible = items.Count > 5;
@@ -153,9 +154,9 @@ namespace TheInstructor.ViewModels
         }
 
         /// <summary>
-        /// Each non-empty search filters the list currently shown, not the full list. Only clearing
-        /// the text reloads every student from the service. async void, so every failure must be
-        /// caught here.
+        /// Each non-empty search filters every student loaded last, not the list currently shown.
+        /// Clearing the text reloads every student from the service. async void, so every failure
+        /// must be caught here.
         /// </summary>
         private async void FilterSearch(string searchText)
         {
@@ -163,7 +164,7 @@ namespace TheInstructor.ViewModels
             {
                 if (!string.IsNullOrEmpty(searchText))
                 {
-                    Items = _clientSearchFilter.FilterListByFirstNameFromSearchCriteria(searchText, Items);
+                    Items = _clientSearchFilter.FilterListByFirstNameFromSearchCriteria(searchText, _notPassedClients);
                 }
                 else
                 {

@@ -115,7 +115,7 @@ namespace TheInstructor.ViewModels
                     }
 
                     Price = lessonForDefault?.Price ?? 0;
-                    if (lessonForDefault != null)
+                    if (lessonForDefault != null && lessonForDefault.Id != 0)
                     {
                         AssignSelectedHoursAndMinuteOptions(lessonForDefault); 
                     }
@@ -598,14 +598,13 @@ namespace TheInstructor.ViewModels
 
 
         /// <summary>
-        /// DeleteLessonAsync is async void and is not awaited. This page pops straight away, before
-        /// the confirmation is answered, and the method pops again after a confirmed delete.
+        /// DeleteLessonAsync is async void and is not awaited. It pops this page only after a
+        /// confirmed delete.
         /// </summary>
-        private async void Delete()
+        private void Delete()
         {
             _eventTracker.TrackEvent("DeleteLesson");
             DeleteLessonAsync();
-            await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
         }
 
         internal async void DeleteLessonAsync()

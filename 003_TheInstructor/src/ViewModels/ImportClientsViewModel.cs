@@ -32,9 +32,9 @@ namespace TheInstructor.ViewModels
 
         private async void ImportClicked()
         {
-            // The selection is read from Items, which is the filtered view, so rows hidden by the
-            // search are not imported.
-            var selectedContactsToImport = Items
+            // The selection is read from the unfiltered list, so rows hidden by the search are
+            // imported too.
+            var selectedContactsToImport = _existingClients
                 .Where(x => x.IsSelected)
                 .ToList();
 
