@@ -33,22 +33,33 @@ public class ProgressTests
         Phone.Wait(new ClientsServices().Save(student));
         var (details, progress) = OpenProgress(student.Id);
 
-        foreach (var stepper in progress.Descendants().OfType<Stepper>()) stepper.Value = 4;
-        foreach (var box in progress.Descendants().OfType<CheckBox>()) box.IsChecked = true;
+        // Every score is out of 10: a score stepped past 10 stays at 10, and the bar shows 2% (10 of 490) as 0.02.
         var scores = typeof(ProgressReport).GetProperties().Where(p => p.PropertyType == typeof(int) && p.Name is not ("Id" or "StrudentId")).ToList();
+        var steppers = progress.Descendants().OfType<Stepper>().ToList();
+        steppers[0].Value = 11;
+        Phone.Until(() => scores.Max(p => (int)p.GetValue(Phone.Wait(new ProgressReportServices().GetByStudentId(student.Id)))) > 0, "the score saved");
+        Assert.Equal(10, scores.Max(p => (int)p.GetValue(Phone.Wait(new ProgressReportServices().GetByStudentId(student.Id)))));
+        Assert.Equal(0.02, progress.Descendants().OfType<ProgressBar>().Single().Progress, 4);
+
+        foreach (var stepper in steppers) stepper.Value = 11;
+        // Only the boxes that carry a score show: two for each of the six scores bound to boxes.
+        var boxes = progress.Descendants().OfType<CheckBox>().Where(box => box.IsVisible).ToList();
+        Assert.Equal(12, boxes.Count);
+        foreach (var box in boxes) box.IsChecked = true;
         var calculator = new ProgressReportPercentageCalculator();
         var expected = calculator.GetProgressPercentage(details.PerformanceVm.ProgressReport);
+        Assert.Equal(100, expected);
         Phone.Until(() =>
         {
             var stored = Phone.Wait(new ProgressReportServices().GetByStudentId(student.Id));
-            return scores.All(p => (int)p.GetValue(stored) > 0) && calculator.GetProgressPercentage(stored) == expected;
+            return scores.All(p => (int)p.GetValue(stored) == 10) && calculator.GetProgressPercentage(stored) == expected;
         }, "all 49 scores saved");
         Phone.Navigation.PopAsync();
         Phone.Navigation.PopAsync();
 
         (details, progress) = OpenProgress(student.Id);
         Assert.Equal(49, scores.Count);
-        Assert.All(scores, p => Assert.True((int)p.GetValue(details.PerformanceVm.ProgressReport) > 0, p.Name));
+        Assert.All(scores, p => Assert.Equal(10, (int)p.GetValue(details.PerformanceVm.ProgressReport)));
         Phone.Until(() => progress.Descendants().OfType<Label>().Any(l => l.Text == $"Progress: {expected}%"), "the percentage shown");
 
         var crossRoadsButton = progress.Descendants().OfType<Button>().Single(b => "Cross Roads".Equals(b.CommandParameter));

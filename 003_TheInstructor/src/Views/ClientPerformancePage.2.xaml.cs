@@ -13,9 +13,8 @@ namespace TheInstructor.Views
         private View CreatePerformanceSection()
         {
             var progress = new ProgressBar();
-            // TwoWay on a ProgressBar only pushes back if Progress is set from code; Progress is
-            // clamped to 0..1, so PercentageProgress is read as a fraction, not 0..100.
-            progress.SetBinding(ProgressBar.ProgressProperty, "PerformanceVm.PercentageProgress", BindingMode.TwoWay);
+            // Progress takes 0..1 and PercentageProgress is 0..100, so the bar shows it divided by 100.
+            progress.SetBinding(ProgressBar.ProgressProperty, "PerformanceVm.PercentageProgress", BindingMode.OneWay, new Converters.PercentageToFractionConverter());
 
             var addNoteButton = new Button { CommandParameter = "Basic" };
             addNoteButton.SetBinding(Button.CommandProperty, "PerformanceVm.AddNoteSectionCommand");
@@ -40,7 +39,7 @@ namespace TheInstructor.Views
             layout.Children.Add(CreateSkillRow("PerformanceVm.Coordination"));
             layout.Children.Add(CreateSkillRow("PerformanceVm.MisrrorsVisionAndUse"));
 
-            var signalsStepper = new Stepper();
+            var signalsStepper = new Stepper { Maximum = 10 };
             signalsStepper.SetBinding(Stepper.ValueProperty, "PerformanceVm.UseOfSignals", BindingMode.TwoWay);
             layout.Children.Add(signalsStepper);
 
@@ -56,8 +55,8 @@ namespace TheInstructor.Views
             var valueLabel = new Label();
             valueLabel.SetBinding(Label.TextProperty, path, BindingMode.TwoWay);
 
-            var stepper = new Stepper();
-            // Stepper uses its default range (0..100, increment 1) since none is set here.
+            // Every score is out of 10.
+            var stepper = new Stepper { Maximum = 10 };
             stepper.SetBinding(Stepper.ValueProperty, path, BindingMode.TwoWay);
 
             var row = new StackLayout { Orientation = StackOrientation.Horizontal };

@@ -11,7 +11,7 @@ namespace TheInstructor.Views
             // property.
             var layout = new StackLayout();
 
-            var useOfSignals = new Stepper();
+            var useOfSignals = new Stepper { Maximum = 10 };
             useOfSignals.SetBinding(Stepper.ValueProperty, "PerformanceVm.UseOfSignals");
             layout.Children.Add(useOfSignals);
 
@@ -62,9 +62,9 @@ namespace TheInstructor.Views
             var value = new Label();
             value.SetBinding(Label.TextProperty, path);
 
-            var stepper = new Stepper();
-            // The stepper's Value binds two-way by default, so steps write back to the score.
-            // Unless set otherwise, the stepper keeps the default range of 0 to 100 in steps of 1.
+            var stepper = new Stepper { Maximum = 10 };
+            // The stepper's Value binds two-way by default, so steps write back to the score,
+            // which is out of 10, in steps of 1.
             stepper.SetBinding(Stepper.ValueProperty, path);
 
             return new StackLayout

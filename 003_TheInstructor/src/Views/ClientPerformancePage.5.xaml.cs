@@ -52,7 +52,7 @@ namespace TheInstructor.Views
         {
             var row = new StackLayout { Orientation = StackOrientation.Horizontal };
 
-            var stepper = new Stepper();
+            var stepper = new Stepper { Maximum = 10 };
             // TwoWay lets stepper changes write the score back to the view model. The label below
             // reads the same path, so both stay in step.
             stepper.SetBinding(Stepper.ValueProperty, path, BindingMode.TwoWay);

@@ -8,12 +8,15 @@ namespace TheInstructor.Views
     /// <summary>
     /// A progress-report section: its note (Title, shown when DisplayAndAllowSelection is true),
     /// a button that runs PerformCommand with PerformCommandParameter (the section's name) to add
-    /// a note, and four check boxes over skill scores.
+    /// a note, and two check boxes for each skill score bound (one or two scores).
     /// Each score is marked in two steps of 5: an odd box ticks the first half (0 or 5), the even
     /// box after it the second (5 or 10).
     /// </summary>
     public class VerticalStackLayoutWithCheckboxes : StackLayout
     {
+        private readonly CheckBox _checkbox3;
+        private readonly CheckBox _checkbox4;
+
         public static readonly BindableProperty TitleProperty =
             BindableProperty.Create(nameof(Title), typeof(string), typeof(VerticalStackLayoutWithCheckboxes));
 
@@ -45,8 +48,18 @@ namespace TheInstructor.Views
 
             Children.Add(CheckBoxFor(Checkbox1ValueProperty, 5));
             Children.Add(CheckBoxFor(Checkbox2ValueProperty, 10));
-            Children.Add(CheckBoxFor(Checkbox3ValueProperty, 5));
-            Children.Add(CheckBoxFor(Checkbox4ValueProperty, 10));
+            Children.Add(_checkbox3 = CheckBoxFor(Checkbox3ValueProperty, 5));
+            Children.Add(_checkbox4 = CheckBoxFor(Checkbox4ValueProperty, 10));
+        }
+
+        /// <summary>
+        /// Bindings have been applied by now: boxes 3 and 4 show only where a second score is bound.
+        /// </summary>
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            _checkbox3.IsVisible = IsSet(Checkbox3ValueProperty);
+            _checkbox4.IsVisible = IsSet(Checkbox4ValueProperty);
         }
 
         public string Title
