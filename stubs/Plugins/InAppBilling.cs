@@ -42,6 +42,9 @@ namespace Plugin.InAppBilling
             ProductId = productId, State = PurchaseState.Purchased
         });
 
+        /// <summary>For tests only: how a purchase fails; by default the store's billing is unavailable.</summary>
+        public static PurchaseError PurchaseFailure { get; set; } = PurchaseError.BillingUnavailable;
+
         /// <summary>For tests only: empties the account again.</summary>
         public static void ClearPurchases() => Purchases.Clear();
 
@@ -52,9 +55,9 @@ namespace Plugin.InAppBilling
         public Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType) =>
             Task.FromResult<IEnumerable<InAppBillingPurchase>>(Purchases.ToList());
 
-        /// <summary>No purchase completes here: the store's billing is unavailable.</summary>
+        /// <summary>No purchase completes here: it fails with PurchaseFailure.</summary>
         public Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string obfuscatedAccountId = null) =>
-            throw new InAppBillingPurchaseException(PurchaseError.BillingUnavailable);
+            throw new InAppBillingPurchaseException(PurchaseFailure);
 
         public Task<IEnumerable<(string Id, bool Success)>> FinalizePurchaseAsync(params string[] transactionIdentifier) =>
             Task.FromResult(transactionIdentifier.Select(id => (id, Purchases.Any(p => p.TransactionIdentifier == id))));

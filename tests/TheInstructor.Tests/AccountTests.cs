@@ -1,5 +1,6 @@
 using Firebase.Auth;
 using Firebase.Firestore;
+using Plugin.InAppBilling;
 using TheInstructor.DataServices.Domain;
 using TheInstructor.DataServices.Repositories;
 using TheInstructor.ViewModels;
@@ -97,11 +98,12 @@ public class AccountTests
         Phone.Until(() => Phone.Top is TandcPage, "terms page");
         Phone.Navigation.PopAsync();
         register.HasAgreedTerms = true;
+        register.Name = "Beatrix Holloway";
         register.RegisterButton_Clicked.Execute(null);
 
         Assert.Contains("successfully registered", Phone.Alert("Activation Required"));
         Phone.Until(() => Phone.Top is LoginPage, "login page");
-        Assert.Equal(email, Accounts.CurrentUser.Email);
+        Assert.Equal((email, "Beatrix Holloway"), (Accounts.CurrentUser.Email, Accounts.CurrentUser.DisplayName));
         Assert.False(Accounts.CurrentUser.IsEmailVerified);
         Assert.Contains(email, FirebaseAuth.VerificationMails);
     }
@@ -130,21 +132,26 @@ public class AccountTests
     public void J14_backup_needs_a_login_replaces_the_earlier_backup_and_restore_brings_it_back()
     {
         StartSignedOut();
-        var page = Phone.OpenFromMenu<BackupRestorePage>("Backup and Restore");
-        var backup = (BackupRestoreViewModel)page.BindingContext;
+        var backup = (BackupRestoreViewModel)Phone.OpenFromMenu<BackupRestorePage>("Backup and Restore").BindingContext;
         backup.BackupClick.Execute(null);
         Assert.Contains("Please register or login", Phone.Alert("Login required"));
         Phone.Until(() => Phone.Top is LoginPage, "login page");
-        Phone.Navigation.PopAsync();
-
+        var login = (LoginPageViewModel)Phone.Top.BindingContext;
         var email = Account(verified: true);
-        Phone.Wait(Accounts.SignInWithEmailAndPasswordAsync(email, "secret1"));
+        (login.Email, login.Password) = (email, "secret1");
+        login.LoginButton_Clicked.Execute(null);
+        Phone.Until(() => Phone.Top is FlyoutPageMaster, "the menu");
+
+        // Signed in, with the credentials saved: the page keeps its place while it works.
+        backup = (BackupRestoreViewModel)Phone.OpenFromMenu<BackupRestorePage>("Backup and Restore").BindingContext;
         var students = new ClientsServices();
         Phone.Wait(students.Save(new ClientDataModel { FirstName = "BeforeFirstBackup", PhoneNumber = "0701" }));
         backup.BackupClick.Execute(null);
         Phone.Alert("Data Consent");
         Assert.Contains("All previous backups will be replaced", Phone.Alert("Confirm"));
         Phone.Alert("Backup Success");
+        Phone.Pause(300);
+        Assert.IsType<BackupRestorePage>(Phone.Top);
         Phone.Wait(students.Save(new ClientDataModel { FirstName = "BeforeSecondBackup", PhoneNumber = "0702" }));
         backup.BackupClick.Execute(null);
         Phone.Alert("Backup Success");
@@ -164,6 +171,16 @@ public class AccountTests
     {
         StartSignedOut();
         Phone.OpenWithTrialOver<BackupRestorePage>("Backup and Restore");
+        // Leaving the store's purchase is no payment either.
+        CrossInAppBilling.PurchaseFailure = PurchaseError.UserCancelled;
+        try
+        {
+            Phone.OpenWithTrialOver<BackupRestorePage>("Backup and Restore", "Did not purchase");
+        }
+        finally
+        {
+            CrossInAppBilling.PurchaseFailure = PurchaseError.BillingUnavailable;
+        }
     }
 
     [Fact]

@@ -62,9 +62,9 @@ internal static class Phone
 
     /// <summary>
     /// Opens the page once the 90-day trial is over with nothing paid: the purchase it offers
-    /// fails with the billing stand-in's answer and the page closes.
+    /// fails with the billing stand-in's answer, shown as the purchase error, and the page closes.
     /// </summary>
-    public static void OpenWithTrialOver<T>(string title) where T : Page
+    public static void OpenWithTrialOver<T>(string title, string purchaseError = "Billing seems to be unavailable, please try again later.") where T : Page
     {
         var applicationData = new Services.HelperClassesForDataServices.ApplicationDataServices();
         var record = Wait(applicationData.ApplicationData());
@@ -75,7 +75,7 @@ internal static class Phone
         {
             OpenFromMenu<T>(title);
             Assert.Contains("Your trial period of 90 days has expired", Alert("Confirm"));
-            Assert.Equal("Billing seems to be unavailable, please try again later.", Alert("Purchase Error"));
+            Assert.Equal(purchaseError, Alert("Purchase Error"));
             Until(() => Top is Views.FlyoutPageMaster, "back to the menu");
         }
         finally

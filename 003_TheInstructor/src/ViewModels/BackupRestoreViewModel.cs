@@ -183,9 +183,6 @@ namespace TheInstructor.ViewModels
             var result = true;
             var isAuthenticated = _firebaseHelper.IsAuthenticated();
             var emailIsVerified = _firebaseHelper.EmailIsVerified();
-            // Created before the early return, so a LoginPage is constructed even when it is not
-            // needed.
-            var failedPage = new LoginPage();
             if (isAuthenticated && emailIsVerified)
             {
                 return false;
@@ -199,7 +196,7 @@ namespace TheInstructor.ViewModels
                 {
                     return true;
                 }
-                await Application.Current.MainPage.Navigation.PushAsync(failedPage);
+                await Application.Current.MainPage.Navigation.PushAsync(new LoginPage());
             }
             else if (isAuthenticated && !emailIsVerified)
             {
@@ -210,7 +207,7 @@ namespace TheInstructor.ViewModels
                 {
                     return true;
                 }
-                await Application.Current.MainPage.Navigation.PushAsync(failedPage);
+                await Application.Current.MainPage.Navigation.PushAsync(new LoginPage());
             }
             return result;
         }

@@ -55,9 +55,8 @@ namespace TheInstructor.ViewModels
             {
                 try
                 {
-                    // The email is passed twice; the second argument is whatever the helper's
-                    // signature expects in that position.
-                    await _firebaseHelper.RegisterUser(entryEmail, entryEmail, entryPassword);
+                    // The name typed becomes the account's display name.
+                    await _firebaseHelper.RegisterUser(Name, entryEmail, entryPassword);
 
 
                     // Resetting MainPage clears the old navigation stack before the alert, so the

@@ -24,8 +24,8 @@ namespace Services.HelperClasses.InAppBillingHelpers
         }
 
         /// <summary>
-        /// Returns an empty string on success or when a purchase is not in the Purchased state. Any
-        /// other value is a message for the user.
+        /// Returns an empty string only when the purchase completes (Purchased). Any other value is
+        /// a message for the user.
         /// </summary>
         public async Task<string> MakePurchase()
         {
@@ -53,19 +53,18 @@ namespace Services.HelperClasses.InAppBillingHelpers
 				var productId = _productIdFetcher.GetProductId();
 				var purchase = await billing.PurchaseAsync(productId, ItemType.Subscription, null);
 
-				if (purchase == null)
+				if (purchase == null || purchase.State != PurchaseState.Purchased)
 				{
 					message = "Did not purchase";
 				}
-				else if (purchase.State == PurchaseState.Purchased)
+				else
 				{
                     await FinalizePurchase(purchase);
 				}
 			}
 			catch (InAppBillingPurchaseException purchaseEx)
 			{
-				// Purchase errors not listed here leave the message empty, so the caller sees the
-				// same result as a success. They are still tracked.
+				// Purchase errors not listed here, such as the user cancelling, did not purchase either.
 				switch (purchaseEx.PurchaseError)
 				{
 					case PurchaseError.AppStoreUnavailable:
@@ -79,6 +78,9 @@ namespace Services.HelperClasses.InAppBillingHelpers
 						break;
 					case PurchaseError.PaymentNotAllowed:
 						message = "Payment does not seem to be enabled/allowed, please try again.";
+						break;
+					default:
+						message = "Did not purchase";
 						break;
 				}
                 _errorTracker.TrackError(purchaseEx);
