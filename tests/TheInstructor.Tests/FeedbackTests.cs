@@ -51,6 +51,8 @@ public class FeedbackTests
         editor.Text = new string('x', 513);
         Assert.Equal("Characters: -1", feedback.CharacterCount);
         Assert.Equal(Color.Red, feedback.RemainingCharacterCountTextColor);
+        feedback.SubmitFeedbackCommand.Execute(null);
+        Assert.Equal("Please enter between 1 and 512 characters. Thank you.", Phone.Alert("Message Size"));
         var message = "Please add lesson packages " + Guid.NewGuid().ToString("N");
         editor.Text = message;
         Assert.Equal($"Characters: {512 - message.Length}", feedback.CharacterCount);

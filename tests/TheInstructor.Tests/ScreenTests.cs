@@ -80,6 +80,10 @@ public class ScreenTests
         var settings = new SettingsPage();
         var change = (IButtonController)settings.Descendants().OfType<Button>().Single();
         var english = welcome.Text;
+        // As on a fresh start, when no login page has yet made the resource manager that sets the
+        // resources' culture.
+        typeof(SettingsPage).Assembly.GetType("TheInstructor.Resources.Languages.AppResources")!
+            .GetProperty("Culture", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.SetValue(null, null);
 
         change.SendClicked();
         Assert.Equal("Bon retour !", welcome.Text);

@@ -221,9 +221,8 @@ namespace TheInstructor.ViewModels
                 var emailMessageString = string.IsNullOrEmpty(Email) ? "" : "Email from: " + Email + ". ";
                 var contactableMessageString = IsContactable ? "Can be contactable. " : "Cannot be contactable. ";
                 
-                // An empty message is rejected here; the 512 upper limit in the alert is not
-                // checked in this method.
-                if(Message is null || Message.Length<=0)
+                // A message must hold between 1 and 512 characters.
+                if(Message is null || Message.Length<=0 || Message.Length > 512)
                 {
                     await Application.Current.MainPage.DisplayAlert("Message Size", "Please enter between 1 and 512 characters. Thank you.", "OK");
                     return;

@@ -16,8 +16,9 @@ namespace TheInstructor.Views
         private void Button_Clicked(object sender, EventArgs e)
         {
             // Only the two-letter code is compared, so any French variant such as fr-CA switches
-            // to British English.
-            if (AppResources.Culture.TwoLetterISOLanguageName.Equals("fr", StringComparison.InvariantCultureIgnoreCase))
+            // to British English. Until the resource manager is first made, the resources' culture
+            // is unset, and the current culture it would set is read instead.
+            if ((AppResources.Culture ?? System.Globalization.CultureInfo.CurrentCulture).TwoLetterISOLanguageName.Equals("fr", StringComparison.InvariantCultureIgnoreCase))
             {
                 var culture = new System.Globalization.CultureInfo("en-GB");
                 LocalizationResourceManager.Instance.SetCulture(culture);
