@@ -20,11 +20,11 @@ namespace TheInstructor
         }
 
         /// <summary>
-        /// Missing keys give an empty byte array instead of null, so a binding never receives null
+        /// Missing keys give an empty string instead of null, so a binding never receives null
         /// for an unknown key.
         /// </summary>
         public object this[string resourceKey] =>
-            AppResources.ResourceManager.GetObject(resourceKey, AppResources.Culture) ?? Array.Empty<byte>();
+            AppResources.ResourceManager.GetObject(resourceKey, AppResources.Culture) ?? string.Empty;
 
         public event PropertyChangedEventHandler PropertyChanged;
 

@@ -46,6 +46,9 @@ namespace TheInstructor
             // picks the one for the running platform.
             AppCenter.Start("android=" + appCenterAndroidAppId + ";" +
                   "ios=" + appCenterIosAppId, typeof(Crashes), typeof(Analytics));
+
+            // Theme changes are followed from the start; OnSleep and OnResume detach and attach it.
+            this.RequestedThemeChanged += App_RequestedThemeChanged;
         }
 
         protected override void OnSleep()

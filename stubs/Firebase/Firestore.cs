@@ -1,5 +1,6 @@
 // Stand-in for Firebase Firestore (the cloud document store): a small working in-memory store with
-// collections of documents, add, delete, where-equal queries and completion listeners.
+// collections of documents, add, delete, where-equal queries and completion listeners. A test may
+// make the server refuse writes (WriteFailure), as when the network drops.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +14,9 @@ namespace Firebase.Firestore
             new Dictionary<string, Dictionary<string, Dictionary<string, Java.Lang.Object>>>();
 
         public static FirebaseFirestore Instance { get; } = new FirebaseFirestore();
+
+        /// <summary>While set, every add and delete fails with it and changes nothing; only a test sets it.</summary>
+        public static Exception WriteFailure { get; set; }
 
         public CollectionReference Collection(string collectionPath)
         {
@@ -63,6 +67,7 @@ namespace Firebase.Firestore
 
         public Task Add(Java.Lang.Object data)
         {
+            if (FirebaseFirestore.WriteFailure != null) return new Task(null, FirebaseFirestore.WriteFailure);
             var document = Document(Guid.NewGuid().ToString("N"));
             lock (Documents) Documents[document.Id] = new Dictionary<string, Java.Lang.Object>(((Java.Util.HashMap)data).Entries);
             return new Task(document);
@@ -85,6 +90,7 @@ namespace Firebase.Firestore
 
         public Task Delete()
         {
+            if (FirebaseFirestore.WriteFailure != null) return new Task(null, FirebaseFirestore.WriteFailure);
             lock (_documents) _documents.Remove(Id);
             return new Task(null);
         }

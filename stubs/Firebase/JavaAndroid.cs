@@ -62,6 +62,19 @@ namespace Android.Gms.Tasks
     }
 }
 
+namespace Android.Gms.Extensions
+{
+    public static class TasksExtensions
+    {
+        /// <summary>The task as a .NET task: its result, or its failure thrown.</summary>
+        public static System.Threading.Tasks.Task<TResult> AsAsync<TResult>(this Android.Gms.Tasks.Task task)
+            where TResult : Java.Lang.Object =>
+            task.IsSuccessful
+                ? System.Threading.Tasks.Task.FromResult((TResult)task.Result)
+                : System.Threading.Tasks.Task.FromException<TResult>(task.Exception);
+    }
+}
+
 namespace Android.Runtime
 {
     public static class ResourceIdManager

@@ -75,6 +75,23 @@ namespace Xamarin.Essentials
         public static void Set(string key, int value) => Values[key] = value;
     }
 
+    /// <summary>The phone's store for secrets (the platform keystore encrypts it there); here a store in memory.</summary>
+    public static class SecureStorage
+    {
+        private static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
+
+        public static Task<string> GetAsync(string key)
+        {
+            lock (Values) return Task.FromResult(Values.TryGetValue(key, out var value) ? value : null);
+        }
+
+        public static Task SetAsync(string key, string value)
+        {
+            lock (Values) Values[key] = value;
+            return Task.CompletedTask;
+        }
+    }
+
     public class ContactPhone
     {
         public ContactPhone(string phoneNumber) => PhoneNumber = phoneNumber;
@@ -127,9 +144,16 @@ namespace Xamarin.Essentials
         /// <summary>Every text opened in the phone's SMS composer.</summary>
         public static List<SmsMessage> Composed { get; } = new List<SmsMessage>();
 
+        /// <summary>The thread each composer was opened from, in the order of Composed.</summary>
+        public static List<System.Threading.Thread> ComposedOn { get; } = new List<System.Threading.Thread>();
+
         public static Task ComposeAsync(SmsMessage message)
         {
-            lock (Composed) Composed.Add(message);
+            lock (Composed)
+            {
+                Composed.Add(message);
+                ComposedOn.Add(System.Threading.Thread.CurrentThread);
+            }
             Console.WriteLine($"[SMS to {string.Join(", ", message.Recipients)}] {message.Body}");
             return Task.CompletedTask;
         }

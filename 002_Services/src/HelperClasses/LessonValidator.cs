@@ -64,11 +64,12 @@ namespace Services.HelperClasses
             }
             catch (Exception e)
             {
-                // An exception falls through to the empty string, which callers read as "valid".
+                // A lesson that could not be checked is not valid: callers show the message and
+                // do not save it.
                 _errorTracker.TrackError(e);
             }
 
-            return "";
+            return "The lesson could not be checked against your other lessons";
         }
     }
 }

@@ -22,16 +22,14 @@ namespace Services.HelperClasses
         }
 
         /// <summary>
-        /// async void: callers cannot await or observe failures. The try only covers starting the
-        /// background task.
+        /// async void: callers cannot await or observe failures. The compose screen is opened on
+        /// the main (UI) thread; errors while composing are caught inside SendViaCompose.
         /// </summary>
         public async void SendSMS(string phoneNumber, string messageText)
         {
             try
             {
-                // SendViaCompose is async void, so Task.Run finishes at its first await and later
-                // errors are caught inside SendViaCompose.
-                await Task.Run(() => SendViaCompose(phoneNumber, messageText));
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(() => SendViaCompose(phoneNumber, messageText));
             }
             catch (Exception e)
             {

@@ -5,11 +5,17 @@ using Services.HelperClasses;
 using TheInstructor.DataServices.Domain;
 using TheInstructor.DataServices.Repositories;
 using TheInstructor.DataServices.Repositories.Interfaces;
+using Xamarin.Essentials;
 
 namespace Services.HelperClassesForDataServices
 {
+    /// <summary>
+    /// The saved user's email is kept in the database; the password is kept in the phone's secure
+    /// storage, so neither the database file nor its cloud backup holds it.
+    /// </summary>
     public class LoggedInUserServices : ILoggedInUserServices
     {
+        private const string PasswordKey = "LoggedInUserPassword";
         private readonly IErrorTracker _errorTracker = new ErrorTracker();
         private readonly IEventTracker _eventTracker = new EventTracker();
 
@@ -20,8 +26,11 @@ namespace Services.HelperClassesForDataServices
         {
             try
             {
-                return (await _repo.GetMany())
+                var user = (await _repo.GetMany())
                     .FirstOrDefault();
+                if (user != null)
+                    user.Password = await SecureStorage.GetAsync(PasswordKey);
+                return user;
             }
             catch (Exception e)
             {
@@ -41,10 +50,10 @@ namespace Services.HelperClassesForDataServices
 
             var userToInsert = new LoggedInUserDataModel()
             {
-                Email = email,
-                Password = password
+                Email = email
             };
 
+            await SecureStorage.SetAsync(PasswordKey, password);
             await _repo.Insert(userToInsert);
         }
     }

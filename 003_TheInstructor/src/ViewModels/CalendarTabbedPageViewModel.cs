@@ -13,25 +13,33 @@ namespace TheInstructor.ViewModels
         private CalendarViewModel _calendarViewModel;
         private readonly IFeedbackNonHarassmentPeriodChecker _feedbackNonHarassmentPeriodChecker = Factory.FeedbackNonHarassmentPeriodChecker();
         private readonly IInAppReviewRequester _inAppReviewRequester = Factory.InAppReviewRequester();
+        private readonly IErrorTracker _errorTracker = Factory.ErrorTracker();
 
         public CalendarTabbedPageViewModel()
         {
             UpcomingJobsViewModel = new UpcomingJobsViewModel();
             CalendarViewModel = new CalendarViewModel();
             // Fire-and-forget from the constructor; the review request completes after
-            // construction and its exceptions are not observed by the caller.
+            // construction and its exceptions are sent to the error tracker.
             ShowReviewRequester();
         }
 
         private async void ShowReviewRequester()
         {
-            // Any positive remaining days in the non-harassment period suppresses the review
-            // prompt; zero or negative days allow it.
-            if (await _feedbackNonHarassmentPeriodChecker.DaysRemaining() > 0)
+            try
             {
-                return;
+                // Any positive remaining days in the non-harassment period suppresses the review
+                // prompt; zero or negative days allow it.
+                if (await _feedbackNonHarassmentPeriodChecker.DaysRemaining() > 0)
+                {
+                    return;
+                }
+                await _inAppReviewRequester.RequestReview();
             }
-            await _inAppReviewRequester.RequestReview();
+            catch (System.Exception e)
+            {
+                _errorTracker.TrackError(e);
+            }
         }
 
         public UpcomingJobsViewModel UpcomingJobsViewModel

@@ -147,8 +147,8 @@ namespace TheInstructor.ViewModels
                         // The student is saved before the lessons are deleted, so a failure while
                         // deleting still leaves the student marked as passed.
                         await SaveStudent();
-                        // SaveStudent and DeleteFutureLessons record their own errors and do not
-                        // throw, so the page is popped even if either step failed.
+                        // SaveStudent and DeleteFutureLessons record their own errors and throw on,
+                        // so the page stays open if either step failed.
                         await DeleteFutureLessons();
                         await Application.Current.MainPage.Navigation.PopAsync();
                     }
@@ -183,6 +183,7 @@ namespace TheInstructor.ViewModels
             catch (Exception exception)
             {
                 _errorTracker.TrackError(exception);
+                throw;
             }
         }
 
@@ -209,6 +210,7 @@ namespace TheInstructor.ViewModels
             catch (Exception exception)
             {
                 _errorTracker.TrackError(exception);
+                throw;
             }
         }
 

@@ -21,8 +21,7 @@ namespace TheInstructor.ViewModels
             _firebaseHelper = Factory.FirebaseAuthHelper();
             _appStoreListingOpener = Factory.InAppStoreListingOpener();
             Title = "Suggestions and Feedback";
-            // The email shown is read once when the page is built; the call on submit does not
-            // refresh it.
+            // The email shown is read when the page is built and read again on submit.
             Email = GetEmail();
 
             IsContactable = true;
@@ -217,7 +216,7 @@ namespace TheInstructor.ViewModels
             try
             {
                 _eventTracker.TrackEvent("ExecuteSubmitFeedbackCommand");
-                GetEmail();
+                Email = GetEmail();
                 var emailMessageString = string.IsNullOrEmpty(Email) ? "" : "Email from: " + Email + ". ";
                 var contactableMessageString = IsContactable ? "Can be contactable. " : "Cannot be contactable. ";
                 
@@ -230,19 +229,21 @@ namespace TheInstructor.ViewModels
 
                 IsBusy = true;
                 await _feedbackEmailSender.SendFeedbackEmail(emailMessageString+ contactableMessageString + Message);
-                // When the send throws, IsBusy stays true and the review and store buttons remain
-                // inactive until the page is rebuilt.
                 IsBusy = false;
                 ToggleVisibility();
             }
             catch (Exception exception)
             {
+                // A failed send frees the review and store buttons again and tells the user; the
+                // message stays in the box to be sent again.
+                IsBusy = false;
                 var parameters = new Dictionary<string, string>
                 {
                     { "PageName", "FeedbackPage" },
                     { "MethodName", "ExecuteSubmitFeedbackCommand" }
                 };
                 _errorTracker.TrackError(exception, parameters);
+                await Application.Current.MainPage.DisplayAlert("Feedback Failed", "Your feedback could not be sent. Please try again later.", "OK");
             }
         }
 

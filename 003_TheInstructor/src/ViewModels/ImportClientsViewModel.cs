@@ -111,7 +111,7 @@ namespace TheInstructor.ViewModels
                 if (!string.IsNullOrEmpty(searchText))
                 {
                     Items = _existingClients
-                        .Where(x => x.Name.ToLower().Contains(searchText.ToLower())).ToList();
+                        .Where(x => (x.Name ?? "").ToLower().Contains(searchText.ToLower())).ToList();
                 }
                 else
                 {
@@ -153,6 +153,7 @@ namespace TheInstructor.ViewModels
                     }
                     else
                     {
+                        IsBusy = false;
                         await Application.Current.MainPage.DisplayAlert("Warning", "Contacts cannot be imported without permission to access contact", "Ok");
                         // With access refused, the page closes instead of showing an empty list.
                         await Application.Current.MainPage.Navigation.PopAsync();
@@ -161,11 +162,9 @@ namespace TheInstructor.ViewModels
             }
             catch (Exception exception)
             {
+                IsBusy = false;
                 _errorTracker.TrackError(exception);
             }
-            // This also runs after a load that was skipped because one was already busy, which
-            // clears that load's flag early.
-            IsBusy = false;
         }
 
 

@@ -45,13 +45,16 @@ namespace TheInstructor.ViewModels
                 var isUserUnsubscribed = await _authHelper.UnsubscribeUser();
                 var databaseDeleted = await SQLiteHelper.DeleteDatbaseTables();
                 IsBusyVisible = false;
-                // If any step returns false, nothing is shown and the user stays on this page with
-                // some data possibly already deleted.
+                // A step that returns false ends like one that throws: alert, then the login page.
                 if (isBackupDeleted && isUserUnsubscribed && databaseDeleted)
                 {
                     await Application.Current.MainPage.DisplayAlert("Unsubscribe status", "You have successfully unsubscribed from this app and all its related services. Thank you.", "Ok");
                     // Replaces the whole navigation stack so the user cannot go back into the app.
                     Application.Current.MainPage = new NavigationPage(loginPage);
+                }
+                else
+                {
+                    throw new System.Exception("Unsubscribe did not complete");
                 }
             }
             catch (System.Exception e)

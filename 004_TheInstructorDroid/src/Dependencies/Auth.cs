@@ -60,8 +60,7 @@ namespace TheInstructor.Droid.Dependencies
 
         
         /// <summary>
-        /// When no user is signed in, the caught exception's message is returned in place of an
-        /// email.
+        /// When no user is signed in, an empty string is returned in place of an email.
         /// </summary>
         public string GetCurrentUserEmail()
         {
@@ -72,7 +71,7 @@ namespace TheInstructor.Droid.Dependencies
             }
             catch (Exception e)
             {
-                return e.Message;
+                return string.Empty;
             }
         }
 

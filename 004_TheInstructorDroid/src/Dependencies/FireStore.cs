@@ -1,4 +1,5 @@
 using System;
+using Android.Gms.Extensions;
 using Firebase.Auth;
 using Firebase.Firestore;
 using Java.Util;
@@ -18,6 +19,7 @@ namespace TheInstructor.Droid.Dependencies
         string idString;
         string backupDate;
         bool hasCompleted;
+        Exception queryException;
 
         /// <summary>
         /// Deleting first keeps at most one backup per user, since FetchDatabase reads the last
@@ -30,8 +32,8 @@ namespace TheInstructor.Droid.Dependencies
                 await DeleteExistingDatabaseIfAny();
 
                 var dict = databaseDocumentToBeSaved(compressesDbBytes);
-                // The write is started but not awaited, so true means only that it was issued.
-                CollectionReference().Add(new HashMap(dict));
+                // Awaited, so true means the write is stored; a failed write throws.
+                await CollectionReference().Add(new HashMap(dict)).AsAsync<DocumentReference>();
                 
                 return true;
             }
@@ -98,8 +100,8 @@ namespace TheInstructor.Droid.Dependencies
             }
             
             var docRef = collection.Document(idString);
-            // The delete is issued but not awaited.
-            docRef.Delete();
+            // Awaited, so a failed delete throws instead of reporting success.
+            await docRef.Delete().AsAsync<Java.Lang.Object>();
          
             return true;
         }
@@ -128,19 +130,22 @@ namespace TheInstructor.Droid.Dependencies
         {
             // Reset so the polling loop waits for this query's OnComplete, not an earlier one.
             hasCompleted = false;
+            queryException = null;
             
             var collection = CollectionReference();
             Query whereQuery = collection.WhereEqualTo("userId", CurrentUserUid());
             whereQuery.Get().AddOnCompleteListener(this);
             
 
-            // Polls every 100 ms up to 1000 times, giving up after about 100 seconds; on timeout
-            // the fields keep their previous values.
+            // Polls every 100 ms up to 1000 times, giving up after about 100 seconds; a timeout
+            // or a failed query throws, so no earlier query's values are used.
             for (var i = 0; i < 1000; i++)
             {
                 await Task.Delay(100);
                 if(hasCompleted) break;
             }
+            if (!hasCompleted) throw new TimeoutException("The backup query did not complete");
+            if (queryException != null) throw new Exception(queryException.Message);
         }
 
 
@@ -158,10 +163,10 @@ namespace TheInstructor.Droid.Dependencies
         {
             if (task.IsSuccessful)
             {
-                // Cleared first so a user with no backup gets empty strings; backupDate is not
-                // cleared and can keep an earlier value.
+                // Cleared first so a user with no backup gets empty strings.
                 compressedDbJsonString = string.Empty;
                 idString = string.Empty;
+                backupDate = string.Empty;
 
                 QuerySnapshot documentSnapshots = (QuerySnapshot) task.Result;
                 // With several matching documents, the last one enumerated wins.
@@ -175,6 +180,7 @@ namespace TheInstructor.Droid.Dependencies
             else
             {
                 compressedDbJsonString = string.Empty;
+                queryException = task.Exception;
             }
             
             // Set on failure too, so the polling loop ends instead of waiting out the timeout.
