@@ -68,6 +68,7 @@ public class AccountTests
         login.LoginButton_Clicked.Execute(null);
         Phone.Until(() => Phone.Top is FlyoutPageMaster, "the menu");
         Phone.Until(() => Phone.Wait(new LoggedInUserServices().GetLoggedInUser())?.Email == email, "saved credentials");
+        Assert.Null(Phone.Wait(new Repository<LoggedInUserDataModel>().GetMany()).Single().Password);
 
         Accounts.SignOut();
         app.CheckValidUser();
@@ -146,6 +147,20 @@ public class AccountTests
         backup = (BackupRestoreViewModel)Phone.OpenFromMenu<BackupRestorePage>("Backup and Restore").BindingContext;
         var students = new ClientsServices();
         Phone.Wait(students.Save(new ClientDataModel { FirstName = "BeforeFirstBackup", PhoneNumber = "0701" }));
+        // A write that the server refuses is reported, not taken for a backup.
+        FirebaseFirestore.WriteFailure = new Exception("network unreachable");
+        try
+        {
+            backup.BackupClick.Execute(null);
+            Phone.Alert("Data Consent");
+            Phone.Alert("Confirm");
+            Assert.Contains("network unreachable", Phone.Alert("Backup Failed"));
+            Assert.Equal(0, BackupsOf(Accounts.CurrentUser));
+        }
+        finally
+        {
+            FirebaseFirestore.WriteFailure = null;
+        }
         backup.BackupClick.Execute(null);
         Phone.Alert("Data Consent");
         Assert.Contains("All previous backups will be replaced", Phone.Alert("Confirm"));
@@ -201,12 +216,32 @@ public class AccountTests
         Phone.Wait(new ClientsServices().Save(new ClientDataModel { FirstName = "Local", PhoneNumber = "0704" }));
         Phone.Wait(Factory.FireBaseDatabaseHelper().InsertDatabaseBackup());
         Assert.Equal(1, BackupsOf(user));
+        Assert.NotEqual("", Phone.Wait(Factory.FireBaseDatabaseHelper().GetDatabaseBackupDate()));
+
+        // A delete that the server refuses stops the unsubscribe before the account goes.
+        FirebaseFirestore.WriteFailure = new Exception("network unreachable");
+        try
+        {
+            page = Phone.OpenFromMenu<UnsubscribePage>("Unsubscribe");
+            ((UnsubscribeViewModel)page.BindingContext).UnsubscribeCommand.Execute(null);
+            Phone.Alert("Unsubscribe");
+            Phone.Alert("Unsubscribe Failed");
+            Phone.Until(() => Phone.Top is LoginPage, "login page");
+            Assert.Equal((user.Uid, 1), (Accounts.CurrentUser?.Uid, BackupsOf(user)));
+        }
+        finally
+        {
+            FirebaseFirestore.WriteFailure = null;
+        }
+        Phone.Navigation.PopAsync();
+        Phone.Navigation.PopAsync();
 
         page = Phone.OpenFromMenu<UnsubscribePage>("Unsubscribe");
         ((UnsubscribeViewModel)page.BindingContext).UnsubscribeCommand.Execute(null);
         Assert.Contains("successfully unsubscribed", Phone.Alert("Unsubscribe status"));
         Phone.Until(() => Phone.Top is LoginPage, "login page");
         Assert.Equal(0, BackupsOf(user));
+        Assert.Equal("", Phone.Wait(Factory.FireBaseDatabaseHelper().GetDatabaseBackupDate()));
         Phone.Wait(Assert.ThrowsAsync<FirebaseAuthInvalidUserException>(() => Accounts.SignInWithEmailAndPasswordAsync(email, "secret1")));
         Assert.Empty(Phone.Wait(new Repository<ClientDataModel>().GetMany()));
         // The application record comes back on its next use, with a new install date.

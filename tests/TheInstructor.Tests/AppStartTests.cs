@@ -1,5 +1,7 @@
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Crashes;
+using Plugin.StoreReview;
+using Services.HelperClassesForDataServices;
 using TheInstructor.DataServices;
 using TheInstructor.DataServices.Domain;
 using TheInstructor.DataServices.Repositories;
@@ -36,6 +38,25 @@ public class AppStartTests
         Settings.Theme = 0;
         app.SendSleep();
         Assert.Equal(OSAppTheme.Unspecified, app.UserAppTheme);
+
+        // Two days after the install the Bookings page asks for a review; a store that cannot be
+        // reached is tracked and the app runs on.
+        var applicationData = new ApplicationDataServices();
+        var record = Phone.Wait(applicationData.ApplicationData());
+        record.UserAccountStartDate = DateTime.UtcNow.AddDays(-3);
+        Phone.Wait(applicationData.Save(record));
+        CrossStoreReview.Failure = new InvalidOperationException("store unreachable");
+        try
+        {
+            Phone.Start();
+            Phone.Until(() => { lock (Crashes.Errors) return Crashes.Errors.Any(e => e.Message == "store unreachable"); }, "review failure tracked");
+        }
+        finally
+        {
+            CrossStoreReview.Failure = null;
+            record.UserAccountStartDate = DateTime.UtcNow;
+            Phone.Wait(applicationData.Save(record));
+        }
     }
 
     [Fact]

@@ -39,9 +39,11 @@ public class FeedbackTests
     {
         var mailBox = MailBox();
         Phone.Start();
+        FirebaseAuth.Instance.SignOut();
+        var page = Phone.OpenFromMenu<FeedbackPage>("Send us Feedback");
+        // The user signs in while the page is open: the mail names the account signed in at submit.
         var email = $"fb{Guid.NewGuid():N}@example.com";
         Phone.Wait(FirebaseAuth.Instance.CreateUserWithEmailAndPasswordAsync(email, "secret1"));
-        var page = Phone.OpenFromMenu<FeedbackPage>("Send us Feedback");
         var feedback = (FeedbackViewModel)page.BindingContext;
         var editor = page.Descendants().OfType<Editor>().Single();
 
@@ -66,6 +68,25 @@ public class FeedbackTests
             .Single(text => text.Contains(message));
         Assert.Contains($"Email from: {email}. Cannot be contactable. {message}", mail);
         Assert.Equal("", editor.Text);
+
+        // With the mail server down the user is told, and the buttons work again.
+        var port = Environment.GetEnvironmentVariable("FEEDBACK_SMTP_PORT");
+        var closed = new TcpListener(IPAddress.Loopback, 0);
+        closed.Start();
+        Environment.SetEnvironmentVariable("FEEDBACK_SMTP_PORT", ((IPEndPoint)closed.LocalEndpoint).Port.ToString());
+        closed.Stop();
+        try
+        {
+            editor.Text = message;
+            feedback.SubmitFeedbackCommand.Execute(null);
+            Assert.Contains("could not be sent", Phone.Alert("Feedback Failed"));
+            Assert.False(feedback.IsBusy);
+            Assert.Equal(message, editor.Text);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("FEEDBACK_SMTP_PORT", port);
+        }
 
         var reviews = CrossStoreReview.Requests;
         feedback.SendReviewCommand.Execute(null);

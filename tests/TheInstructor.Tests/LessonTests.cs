@@ -14,9 +14,11 @@ public class LessonTests
     private static CalendarTabbedPage Bookings() =>
         (CalendarTabbedPage)((NavigationPage)((FlyoutPageMaster)Phone.Navigation.RootPage).Detail).RootPage;
 
+    /// <summary>Whether the text was composed, from the main thread as the phone's composer screen needs.</summary>
     private static bool Composed(string phone, string text)
     {
-        lock (Sms.Composed) return Sms.Composed.Any(m => m.Recipients.Contains(phone) && m.Body.Contains(text));
+        lock (Sms.Composed) return Sms.Composed.Where((m, i) => Sms.ComposedOn[i] == Thread.CurrentThread)
+            .Any(m => m.Recipients.Contains(phone) && m.Body.Contains(text));
     }
 
     [Fact]

@@ -66,14 +66,14 @@ public class StudentTests
         Phone.StartClean();
         Phone.Student("Ann", "0711");
         Contacts.AddressBook.Clear();
-        Contacts.AddressBook.AddRange(new[] { new Contact("Ann Mobile", "0711"), new Contact("Bob", "0722"), new Contact("Bea", "0733"), new Contact("Cy", "0744") });
+        Contacts.AddressBook.AddRange(new[] { new Contact("Ann Mobile", "0711"), new Contact("Bob", "0722"), new Contact("Bea", "0733"), new Contact("Cy", "0744"), new Contact(null, "0755") });
         var students = OpenStudents();
 
         students.ImportCommand.Execute(null);
         Phone.Until(() => Phone.Top is ImportClientsPage, "import page");
         var import = (ImportClientsViewModel)Phone.Top.BindingContext;
-        Phone.Until(() => import.Items.Count == 3, "contacts offered");
-        Assert.Equal(new[] { "Bob", "Bea", "Cy" }, import.Items.Select(x => x.Name));
+        Phone.Until(() => import.Items.Count == 4, "contacts offered");
+        Assert.Equal(new[] { "Bob", "Bea", "Cy", null }, import.Items.Select(x => x.Name));
 
         import.ImportButtonCommand.Execute(null);
         Assert.Equal("No contacts selected", Phone.Alert("Warning"));
@@ -86,7 +86,7 @@ public class StudentTests
         Phone.Alert("Complete");
         var names = (Phone.Wait(new ClientsServices().GetNotPassedClients())).Select(x => x.FirstName + x.PhoneNumber).OrderBy(x => x);
         Assert.Equal(new[] { "Ann0711", "Bea0733", "Bob0722" }, names);
-        Phone.Until(() => import.Items.Select(x => x.Name).SequenceEqual(new[] { "Cy" }), "imported contacts gone from the list");
+        Phone.Until(() => import.Items.Select(x => x.Name).SequenceEqual(new[] { "Cy", null }), "imported contacts gone from the list");
         Phone.Navigation.PopAsync();
 
         CrossPermissions.Status = PluginStatus.Denied;
