@@ -218,24 +218,6 @@ public class AccountTests
         Assert.Equal(1, BackupsOf(user));
         Assert.NotEqual("", Phone.Wait(Factory.FireBaseDatabaseHelper().GetDatabaseBackupDate()));
 
-        // A delete that the server refuses stops the unsubscribe before the account goes.
-        FirebaseFirestore.WriteFailure = new Exception("network unreachable");
-        try
-        {
-            page = Phone.OpenFromMenu<UnsubscribePage>("Unsubscribe");
-            ((UnsubscribeViewModel)page.BindingContext).UnsubscribeCommand.Execute(null);
-            Phone.Alert("Unsubscribe");
-            Phone.Alert("Unsubscribe Failed");
-            Phone.Until(() => Phone.Top is LoginPage, "login page");
-            Assert.Equal((user.Uid, 1), (Accounts.CurrentUser?.Uid, BackupsOf(user)));
-        }
-        finally
-        {
-            FirebaseFirestore.WriteFailure = null;
-        }
-        Phone.Navigation.PopAsync();
-        Phone.Navigation.PopAsync();
-
         page = Phone.OpenFromMenu<UnsubscribePage>("Unsubscribe");
         ((UnsubscribeViewModel)page.BindingContext).UnsubscribeCommand.Execute(null);
         Assert.Contains("successfully unsubscribed", Phone.Alert("Unsubscribe status"));

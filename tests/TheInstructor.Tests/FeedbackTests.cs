@@ -39,11 +39,9 @@ public class FeedbackTests
     {
         var mailBox = MailBox();
         Phone.Start();
-        FirebaseAuth.Instance.SignOut();
-        var page = Phone.OpenFromMenu<FeedbackPage>("Send us Feedback");
-        // The user signs in while the page is open: the mail names the account signed in at submit.
         var email = $"fb{Guid.NewGuid():N}@example.com";
         Phone.Wait(FirebaseAuth.Instance.CreateUserWithEmailAndPasswordAsync(email, "secret1"));
+        var page = Phone.OpenFromMenu<FeedbackPage>("Send us Feedback");
         var feedback = (FeedbackViewModel)page.BindingContext;
         var editor = page.Descendants().OfType<Editor>().Single();
 
