@@ -13,6 +13,16 @@ namespace TheInstructor.Tests;
 
 public class FeedbackTests
 {
+    /// <summary>A loopback port that nothing listens on.</summary>
+    private static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
     /// <summary>
     /// The local SMTP server (Debian's aiosmtpd) that .ci/run starts and names in FEEDBACK_MAILBOX;
     /// without it, the test starts one of its own.
@@ -22,10 +32,7 @@ public class FeedbackTests
         var mailBox = Environment.GetEnvironmentVariable("FEEDBACK_MAILBOX");
         if (!string.IsNullOrEmpty(mailBox)) return mailBox;
         mailBox = Path.Combine(Path.GetTempPath(), "TheInstructor.Tests", "mail" + Guid.NewGuid().ToString("N"));
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        var port = FreePort();
         var server = Process.Start("/usr/bin/python3", $"-m aiosmtpd -n -l 127.0.0.1:{port} -c aiosmtpd.handlers.Mailbox {mailBox}");
         AppDomain.CurrentDomain.ProcessExit += (sender, e) => server.Kill();
         Environment.SetEnvironmentVariable("FEEDBACK_SMTP_PORT", port.ToString());
@@ -69,10 +76,7 @@ public class FeedbackTests
 
         // With the mail server down the user is told, and the buttons work again.
         var port = Environment.GetEnvironmentVariable("FEEDBACK_SMTP_PORT");
-        var closed = new TcpListener(IPAddress.Loopback, 0);
-        closed.Start();
-        Environment.SetEnvironmentVariable("FEEDBACK_SMTP_PORT", ((IPEndPoint)closed.LocalEndpoint).Port.ToString());
-        closed.Stop();
+        Environment.SetEnvironmentVariable("FEEDBACK_SMTP_PORT", FreePort().ToString());
         try
         {
             editor.Text = message;
