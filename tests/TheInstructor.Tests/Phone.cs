@@ -43,7 +43,7 @@ internal static class Phone
     {
         PhonePlatform.Init();
         Wait(TheInstructor.DataServices.SQLiteHelper.Init());
-        Wait(TheInstructor.DataServices.SQLiteHelper.DeleteDatbaseTables());
+        Wait(TheInstructor.DataServices.SQLiteHelper.DeleteDatabaseTables());
         return Start();
     }
 

@@ -43,7 +43,7 @@ namespace TheInstructor.ViewModels
                 // the account, then the local tables.
                 var isBackupDeleted = await _databaseHelper.UnsubscribeUserDeleteBackup();
                 var isUserUnsubscribed = await _authHelper.UnsubscribeUser();
-                var databaseDeleted = await SQLiteHelper.DeleteDatbaseTables();
+                var databaseDeleted = await SQLiteHelper.DeleteDatabaseTables();
                 IsBusyVisible = false;
                 // A step that returns false ends like one that throws: alert, then the login page.
                 if (isBackupDeleted && isUserUnsubscribed && databaseDeleted)

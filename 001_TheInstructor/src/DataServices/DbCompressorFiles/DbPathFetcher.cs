@@ -17,7 +17,7 @@ public class DbPathFetcher : IDbPathFetcher
         // On iOS the file goes in Library, a sibling of Documents. Elsewhere it goes in the app
         // data folder. The file name must stay the same, or both the connection and backups will
         // point at a new, empty file.
-        var databasePath = Path.Combine(
+        return Path.Combine(
             DeviceInfo.Platform == DevicePlatform.iOS
                 ? Path.Combine(
                     Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments),
@@ -26,6 +26,5 @@ public class DbPathFetcher : IDbPathFetcher
                 : FileSystem.AppDataDirectory,
             "driving_instructor.db"
         );
-        return databasePath;
     }
 }

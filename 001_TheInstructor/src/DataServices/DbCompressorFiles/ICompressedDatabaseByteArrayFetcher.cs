@@ -8,6 +8,6 @@ public interface ICompressedDatabaseByteArrayFetcher
     /// <summary>
     ///     Fetches the bytes of a compressed database.
     /// </summary>
-    /// <returns>The byte array of the compressed database.</returns>
+    /// <returns>The compressed database's bytes as JSON (a base64 string).</returns>
     string FetchBytes();
 }

@@ -1,6 +1,5 @@
 using DataServices.DbCompressorFiles;
 using SQLite;
-using static DataServices.DbCompressorFiles.DbPathFetcher;
 
 namespace TheInstructor.DataServices;
 public static class SQLiteHelper
@@ -53,7 +52,7 @@ public static class SQLiteHelper
     /// <summary>
     /// This deletes all our database tables
     /// </summary>
-    public static async Task<bool> DeleteDatbaseTables()
+    public static async Task<bool> DeleteDatabaseTables()
     {
         // This empties every table but keeps the tables and their schema; it returns true whenever
         // no call throws.
