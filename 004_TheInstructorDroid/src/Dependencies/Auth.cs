@@ -89,8 +89,7 @@ namespace TheInstructor.Droid.Dependencies
             // sub-second precision, e.g. 1600000000123 becomes 1600000000.
             var millis = metadata?.CreationTimestamp;
             // With missing metadata, millis is null and .Value throws.
-            var dt = DateTimeOffset.FromUnixTimeSeconds(millis.Value / 1000).DateTime;
-            return dt;
+            return DateTimeOffset.FromUnixTimeSeconds(millis.Value / 1000).DateTime;
         }
 
         public bool EmailIsVerified() => FirebaseAuth.Instance.CurrentUser?.IsEmailVerified ?? false;

@@ -25,13 +25,13 @@ namespace TheInstructor.Droid.Dependencies
         /// Deleting first keeps at most one backup per user, since FetchDatabase reads the last
         /// matching document.
         /// </summary>
-        public async Task<bool> InsertDatabaseBackup(string compressesDbBytes)
+        public async Task<bool> InsertDatabaseBackup(string compressedDbBytes)
         {
             try
             {
                 await DeleteExistingDatabaseIfAny();
 
-                var dict = databaseDocumentToBeSaved(compressesDbBytes);
+                var dict = DatabaseDocumentToBeSaved(compressedDbBytes);
                 // Awaited, so true means the write is stored; a failed write throws.
                 await CollectionReference().Add(new HashMap(dict)).AsAsync<DocumentReference>();
                 
@@ -55,9 +55,7 @@ namespace TheInstructor.Droid.Dependencies
 
         public async Task<bool> DeleteBackup()
         {
-            var wasDeletedSuccessfully = await DeleteExistingDatabaseIfAny();
-
-            return wasDeletedSuccessfully;
+            return await DeleteExistingDatabaseIfAny();
         }
 
 
@@ -75,7 +73,7 @@ namespace TheInstructor.Droid.Dependencies
         /// The userId field is what FetchDatabase filters on; "date" stores the UTC time as text in
         /// the current culture's format.
         /// </summary>
-        private Dictionary<string, Java.Lang.Object> databaseDocumentToBeSaved(string compressedDbBytes)
+        private Dictionary<string, Java.Lang.Object> DatabaseDocumentToBeSaved(string compressedDbBytes)
         {
             Dictionary<string, Java.Lang.Object> dict = new Dictionary<string, Java.Lang.Object>();
 
@@ -151,9 +149,7 @@ namespace TheInstructor.Droid.Dependencies
 
         private CollectionReference CollectionReference()
         {
-            var colRef = FirebaseFirestore.Instance.Collection("databaseBackups");
-
-            return colRef;
+            return FirebaseFirestore.Instance.Collection("databaseBackups");
         }
         
         

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using Plugin.InAppBilling;
 using Services.HelperClasses.InAppBillingHelpers;
 
@@ -6,14 +7,13 @@ namespace TheInstructor.Droid.Dependencies
 {
     public class PurchaseFinalizer : IPurchaseFinalizer
     {
-        public async System.Threading.Tasks.Task<bool> FinalizePurchase(InAppBillingPurchase purchase)
+        public async Task<bool> FinalizePurchase(InAppBillingPurchase purchase)
         {
             // Finalizes by transaction id; the plugin returns per-id results as tuples.
             var result = await CrossInAppBilling.Current.FinalizePurchaseAsync(purchase.TransactionIdentifier);
             // Takes the first result's success flag; an empty result makes FirstOrDefault null and
             // throws.
-            var hasFinalized = result.FirstOrDefault().Item2;
-            return hasFinalized;
+            return result.FirstOrDefault().Item2;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Services.HelperClasses.Firebase
         /// Stores the compressed database as a string, reads it back and deletes it. It also
         /// reports the backup date.
         /// </summary>
-        Task<bool> InsertDatabaseBackup(string compressesDbBytes);
+        Task<bool> InsertDatabaseBackup(string compressedDbBytes);
         Task<string> GetDatabaseBackup();
         Task<string> GetDatabaseBackupDate();
         Task<bool> DeleteBackup();
