@@ -24,7 +24,7 @@ namespace Services.HelperClasses
             _eventTracker = eventTracker;
         }
 
-        public async Task SendFeedbackEmail(string Message)
+        public async Task SendFeedbackEmail(string message)
         {
             try
             {
@@ -36,7 +36,7 @@ namespace Services.HelperClasses
                 _emailServiceModel.From = Setting("FEEDBACK_MAIL_FROM", "app@localhost");
                 _emailServiceModel.To = Setting("FEEDBACK_MAIL_TO", "feedback@localhost");
                 _emailServiceModel.Subject = "Feedback";
-                _emailServiceModel.Body = Message;
+                _emailServiceModel.Body = message;
                 _emailServiceModel.IsHtml = false;
 
                 await _emailServices.SendEmail(_emailServiceModel);

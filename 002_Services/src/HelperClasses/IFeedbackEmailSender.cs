@@ -7,6 +7,6 @@ namespace Services.HelperClasses
         /// <summary>
         /// Sends the user's feedback message by email.
         /// </summary>
-        Task SendFeedbackEmail(string Message);
+        Task SendFeedbackEmail(string message);
     }
 }

@@ -9,6 +9,6 @@ namespace Services.HelperClasses
         /// Returns a validation error message for the lesson; its content is decided by the
         /// implementation.
         /// </summary>
-        Task<string> ValidationErrorMessage(LessonDataModel Lesson);
+        Task<string> ValidationErrorMessage(LessonDataModel lesson);
     }
 }

@@ -9,6 +9,6 @@ namespace Services.HelperClasses
         /// <summary>
         /// Moves the appointment with the given Id to the new time and returns the updated lesson.
         /// </summary>
-        Task<LessonDataModel> ApplyRescheduleTimesToOldAppointment(string appointmentId, DateTime e);
+        Task<LessonDataModel> ApplyRescheduleTimesToOldAppointment(string appointmentId, DateTime dropTime);
     }
 }

@@ -14,8 +14,7 @@ namespace Services.HelperClasses
         {
             // Shows only the day, month and start time, e.g. "05-Mar 2:30 PM". The year and the
             // end time are left out.
-            return string.Format("{0:dd-MMM} {1:h:mm tt}",
-                lesson.StartDateTime, lesson.StartDateTime);
+            return string.Format("{0:dd-MMM} {0:h:mm tt}", lesson.StartDateTime);
         }
 
         public string GetDuration(LessonDataModel lesson)
@@ -25,10 +24,10 @@ namespace Services.HelperClasses
                 // Worked example: 90 minutes gives hours 1 and minutes 30, so "1 hour and 30
                 // minutes". 120 gives "2 hours " with a trailing space. 45 gives "0 hour and 45
                 // minutes".
-                var stringDuration = (lesson.EndDateTime - lesson.StartDateTime).TotalMinutes;
+                var totalMinutes = (lesson.EndDateTime - lesson.StartDateTime).TotalMinutes;
 
-                var hours = (int) (stringDuration / (60));
-                var minutes = stringDuration % 60;
+                var hours = (int) (totalMinutes / 60);
+                var minutes = totalMinutes % 60;
 
                 var hourText = hours > 1 ? $"{hours} hours" : $"{hours} hour";
                 var minutesText = minutes > 0 ? $"and {minutes} minutes" : "";

@@ -28,29 +28,29 @@ namespace Services.HelperClasses
         /// The checks run in order: start in the past, end before start, zero length, then a clash
         /// with another lesson.
         /// </summary>
-        public async Task<string> ValidationErrorMessage(LessonDataModel Lesson)
+        public async Task<string> ValidationErrorMessage(LessonDataModel lesson)
         {
             try
             {
                 // Compared with local time, so StartDateTime is expected to be in local time.
-                if (Lesson.StartDateTime < DateTime.Now)
+                if (lesson.StartDateTime < DateTime.Now)
                 {
                     return "Lesson start time cannot be in the past";
                 }
                 
-                if (Lesson.EndDateTime < Lesson.StartDateTime)
+                if (lesson.EndDateTime < lesson.StartDateTime)
                 {
                     return "Lesson end time cannot be before lesson start time";
                 }
 
-                if (Lesson.EndDateTime == Lesson.StartDateTime)
+                if (lesson.EndDateTime == lesson.StartDateTime)
                 {
                     return "Lesson duration cannot be zero";
                 }
 
                 // Only the single clashing lesson returned here is named in the message, even if
                 // more than one overlaps.
-                var conflictingLesson = await _conflictingLessonChecker.ConflictingLesson(Lesson);
+                var conflictingLesson = await _conflictingLessonChecker.ConflictingLesson(lesson);
 
                 if (conflictingLesson == null)
                 {

@@ -67,9 +67,7 @@ namespace Services.HelperClasses
                 // client can be imported again.
                 _existingClients = await _clientService.GetNotPassedClients();
 
-                var contacts = await Xamarin.Essentials.Contacts.GetAllAsync();
-
-                _contacts = contacts;
+                _contacts = await Xamarin.Essentials.Contacts.GetAllAsync();
 
                 _clientImportDataModels = _contactImportFilter
                     .FilterOutAnyContactsThatAreAlreadyExistingClients(_contacts, _existingClients);
@@ -99,9 +97,7 @@ namespace Services.HelperClasses
 
                 _existingClients = await _clientService.GetNotPassedClients();
 
-                var contacts = await Xamarin.Essentials.Contacts.GetAllAsync();
-
-                _contacts = contacts;
+                _contacts = await Xamarin.Essentials.Contacts.GetAllAsync();
 
                 _clientImportDataModels = _contactImportFilter
                     .FilterOutAnyContactsThatAreAlreadyExistingClients(_contacts, _existingClients);

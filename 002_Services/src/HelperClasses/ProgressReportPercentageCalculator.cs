@@ -38,11 +38,9 @@ namespace Services.HelperClasses
             // halves to the nearest even number.
             var denom = items.Count * (decimal) 10;
 
-            var val = items.Sum(x => x) / denom * 100;
+            var percentage = items.Sum(x => x) / denom * 100;
 
-            var val2 = (double) Math.Round(val);
-
-            return val2;
+            return (double) Math.Round(percentage);
         }
 
         /// <summary>
@@ -51,59 +49,57 @@ namespace Services.HelperClasses
         /// </summary>
         private List<int> GetProgressReportItemsList(ProgressReport progressReport)
         {
-            var injp = progressReport;
-            
             return new List<int>()
             {
-                injp.Cockpitdrills,
-                injp.Controls,
-                injp.MovingOff,
-                injp.Stopping,
-                injp.NormalDrivingPosition,
-                injp.ChangingGear,
-                injp.Steering,
-                injp.Coordination,
-                injp.MisrrorsVisionAndUse,
-                injp.UseOfSignals,
-                injp.Mspgl_Mirrors,
-                injp.Mspgl_Signal,
-                injp.Mspgl_Position,
-                injp.Mspgl_Speed,
-                injp.Mspgl_Gear,
-                injp.Mspgl_Look,
-                injp.ApproachingJunctions_TurningLeft,
-                injp.ApproachingJunctions_TurningRight,
-                injp.EmergingAtJunctions_TurningLeft,
-                injp.EmergingAtJunctions_TurningRight,
-                injp.EmergencyStop_SkiddingAndAbs,
-                injp.Crossroads_Approaching,
-                injp.Crossroads_Emerging,
-                injp.Roundabouts_TurningLeft,
-                injp.Roundabouts_TurningRight,
-                injp.Roundabouts_RoadAhead,
-                injp.DefensiveDriving_MeetingTraffic,
-                injp.DefensiveDriving_CrossingTraffic,
-                injp.DefensiveDriving_PedestrianCrossing,
-                injp.DefensiveDriving_UseOfSpeed,
-                injp.DefensiveDriving_TrafficLights,
-                injp.DefensiveDriving_DrivingInTheDark,
-                injp.DefensiveDriving_WeatherConditions,
-                injp.Manovers_StaightReversing,
-                injp.Manovers_UpDownHillStarts,
-                injp.PullingUpOntheRightAndReverse_Observation,
-                injp.PullingUpOntheRightAndReverse_Control,
-                injp.ParallelParking_Observation,
-                injp.ParallelParking_Control,
-                injp.ForwardBayParking_Observation,
-                injp.ForwardBayParking_Control,
-                injp.ReverseBayParking_Observation,
-                injp.ReverseBayParking_Control,
-                injp.Progress_DualCarrigeways,
-                injp.Progress_Overtaking,
-                injp.Progress_Countryroads,
-                injp.Progress_satNav,
-                injp.Progress_FollowingSigns,
-                injp.Progress_ShowMeTellme
+                progressReport.Cockpitdrills,
+                progressReport.Controls,
+                progressReport.MovingOff,
+                progressReport.Stopping,
+                progressReport.NormalDrivingPosition,
+                progressReport.ChangingGear,
+                progressReport.Steering,
+                progressReport.Coordination,
+                progressReport.MisrrorsVisionAndUse,
+                progressReport.UseOfSignals,
+                progressReport.Mspgl_Mirrors,
+                progressReport.Mspgl_Signal,
+                progressReport.Mspgl_Position,
+                progressReport.Mspgl_Speed,
+                progressReport.Mspgl_Gear,
+                progressReport.Mspgl_Look,
+                progressReport.ApproachingJunctions_TurningLeft,
+                progressReport.ApproachingJunctions_TurningRight,
+                progressReport.EmergingAtJunctions_TurningLeft,
+                progressReport.EmergingAtJunctions_TurningRight,
+                progressReport.EmergencyStop_SkiddingAndAbs,
+                progressReport.Crossroads_Approaching,
+                progressReport.Crossroads_Emerging,
+                progressReport.Roundabouts_TurningLeft,
+                progressReport.Roundabouts_TurningRight,
+                progressReport.Roundabouts_RoadAhead,
+                progressReport.DefensiveDriving_MeetingTraffic,
+                progressReport.DefensiveDriving_CrossingTraffic,
+                progressReport.DefensiveDriving_PedestrianCrossing,
+                progressReport.DefensiveDriving_UseOfSpeed,
+                progressReport.DefensiveDriving_TrafficLights,
+                progressReport.DefensiveDriving_DrivingInTheDark,
+                progressReport.DefensiveDriving_WeatherConditions,
+                progressReport.Manovers_StaightReversing,
+                progressReport.Manovers_UpDownHillStarts,
+                progressReport.PullingUpOntheRightAndReverse_Observation,
+                progressReport.PullingUpOntheRightAndReverse_Control,
+                progressReport.ParallelParking_Observation,
+                progressReport.ParallelParking_Control,
+                progressReport.ForwardBayParking_Observation,
+                progressReport.ForwardBayParking_Control,
+                progressReport.ReverseBayParking_Observation,
+                progressReport.ReverseBayParking_Control,
+                progressReport.Progress_DualCarrigeways,
+                progressReport.Progress_Overtaking,
+                progressReport.Progress_Countryroads,
+                progressReport.Progress_satNav,
+                progressReport.Progress_FollowingSigns,
+                progressReport.Progress_ShowMeTellme
             };
         }
     }

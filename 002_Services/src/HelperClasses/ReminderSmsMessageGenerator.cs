@@ -21,11 +21,9 @@ namespace Services.HelperClasses
             var time = lesson.StartDateTime.ToString("h:mm tt");
             var duration = _lessonTimesFunctions.GetDuration(lesson);
 
-            var text = "Hi " + student.FirstName + ", this is a reminder that you have" +
-                       " a driving lesson on "+ date  + " at " + time +
-                       " for " + duration;
-
-            return text;
+            return "Hi " + student.FirstName + ", this is a reminder that you have" +
+                   " a driving lesson on "+ date  + " at " + time +
+                   " for " + duration;
         }
     }
 }

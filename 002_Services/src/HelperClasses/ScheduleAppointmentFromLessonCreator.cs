@@ -1,4 +1,5 @@
 using System;
+using Services.Models;
 using Syncfusion.SfSchedule.XForms;
 using Xamarin.Forms;
 
@@ -18,15 +19,12 @@ namespace Services.HelperClasses
         /// Notes holds the lesson Id as text. RescheduleTimeApplyer parses it back, so it must stay
         /// a plain integer.
         /// </summary>
-        public ScheduleAppointment ScheduleAppointment(Services.Models.LessonsListModel lesson)
+        public ScheduleAppointment ScheduleAppointment(LessonsListModel lesson)
         {
             var appointment = new ScheduleAppointment();
 
-            DateTime startDate = lesson.Lesson.StartDateTime;
-            DateTime endDate = lesson.Lesson.EndDateTime;
-
-            appointment.StartTime = startDate;
-            appointment.EndTime = endDate;
+            appointment.StartTime = lesson.Lesson.StartDateTime;
+            appointment.EndTime = lesson.Lesson.EndDateTime;
             appointment.Color = _colourSelector.GetColorFromInt(lesson.Lesson.IntColor);
             appointment.Subject = lesson.Lesson.StudentName;
             appointment.Notes = lesson.Lesson.Id.ToString();

@@ -32,8 +32,7 @@ namespace Services.HelperClassesForDataServices
             };
 
             await _repo.Insert(application);
-            var data = await _repo.Get(application.Id);
-            return data;
+            return await _repo.Get(application.Id);
         }
 
         public async Task<DateTime> GetApplicationInstallDate()

@@ -41,11 +41,11 @@ namespace Services.HelperClassesForDataServices
 
         public async Task<List<LessonDataModel>> GetFutureLessonsByStudentId(int id)
         {
-            var item = new List<LessonDataModel>();
+            var items = new List<LessonDataModel>();
 
             try
             {
-                item = await _repo.GetItems(x => x.StudentId == id
+                items = await _repo.GetItems(x => x.StudentId == id
                     && x.EndDateTime > DateTime.Now);
             }
             catch (Exception e)
@@ -53,23 +53,23 @@ namespace Services.HelperClassesForDataServices
                 _errorTracker.TrackError(e);
             }
 
-            return item;
+            return items;
         }
 
         public async Task<List<LessonDataModel>> GetAllLessonsByStudentId(int id)
         {
-            var item = new List<LessonDataModel>();
+            var items = new List<LessonDataModel>();
 
             try
             {
-                item = await _repo.GetItems(x => x.StudentId == id);
+                items = await _repo.GetItems(x => x.StudentId == id);
             }
             catch (Exception e)
             {
                 _errorTracker.TrackError(e);
             }
 
-            return item;
+            return items;
         }
 
         public async Task Save(LessonDataModel model)

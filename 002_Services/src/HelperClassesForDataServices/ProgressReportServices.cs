@@ -155,10 +155,10 @@ namespace Services.HelperClassesForDataServices
         {
             try
             {
-                var p = await _repo.Get(x => x.Id == id);
-                if (p != null)
+                var report = await _repo.Get(x => x.Id == id);
+                if (report != null)
                 {
-                    await _repo.Delete(p);
+                    await _repo.Delete(report);
                 }
             }
             catch (Exception exception)
@@ -174,10 +174,10 @@ namespace Services.HelperClassesForDataServices
         {
             try
             {
-                var p = await _progressReportSectionNoteRepo.Get(x => x.Id == id);
-                if (p != null)
+                var sectionNote = await _progressReportSectionNoteRepo.Get(x => x.Id == id);
+                if (sectionNote != null)
                 {
-                    await _progressReportSectionNoteRepo.Delete(p);
+                    await _progressReportSectionNoteRepo.Delete(sectionNote);
                 }
             }
             catch (Exception exception)

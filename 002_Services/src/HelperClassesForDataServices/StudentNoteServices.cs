@@ -85,10 +85,10 @@ namespace Services.HelperClassesForDataServices
         {
             try
             {
-                var p = await _repo.Get(x => x.Id == id);
-                if (p != null)
+                var note = await _repo.Get(x => x.Id == id);
+                if (note != null)
                 {
-                    await _repo.Delete(p);
+                    await _repo.Delete(note);
                 }
             }
             catch (Exception exception)

@@ -5,9 +5,9 @@ namespace Services.HelperClasses.CreateLessonHelpers
 {
     public class DateTimeFromLessonAndTimeFetcher : IDateTimeFromLessonAndTimeFetcher
     {
-        public DateTime GetDateTime(LessonDataModel lesson, TimeSpan endTime)
+        public DateTime GetDateTime(LessonDataModel lesson, TimeSpan timeOfDay)
         {
-            return lesson.StartDateTime.Date + endTime;
+            return lesson.StartDateTime.Date + timeOfDay;
         }
     }
 }

@@ -8,6 +8,6 @@ namespace Services.HelperClasses.CreateLessonHelpers
         /// <summary>
         /// Combines the lesson's date with the given time of day.
         /// </summary>
-        DateTime GetDateTime(LessonDataModel lesson, TimeSpan endTime);
+        DateTime GetDateTime(LessonDataModel lesson, TimeSpan timeOfDay);
     }
 }
