@@ -4,7 +4,7 @@ namespace TheInstructor
     using TheInstructor.Views;
     using Xamarin.Forms;
 
-    public partial class AppShell : global::Xamarin.Forms.Shell
+    public partial class AppShell : Shell
     {
         /// <summary>
         /// Flyout items, styles and routes are all declared in AppShell.xaml.

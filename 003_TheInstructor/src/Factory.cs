@@ -98,7 +98,7 @@ namespace TheInstructor
             return new ProgressReportPercentageCalculator();
         }
 
-        public static IAverageLessonCountCalculator AverageLessonCountFinder()
+        public static IAverageLessonCountCalculator AverageLessonCountCalculator()
         {
             return new AverageLessonCountCalculator(LessonsServices());
         }
@@ -111,7 +111,7 @@ namespace TheInstructor
         {
             // Every SMS client gets its own permissions checker, so permission checks go through
             // that object before sending.
-            return new SmsClient(PermissionChecker());
+            return new SmsClient(PermissionsChecker());
         }
         public static ILessonChangedSmsSender LessonChangedSmsSender()
         {
@@ -157,11 +157,7 @@ namespace TheInstructor
             return new CharactersCountFetcher(CounterFetcher());
         }
 
-        /// <summary>
-        /// The method name differs from the type it returns; callers ask for
-        /// OldLessonBuilderFromScheduler but receive an IRescheduleTimeApplyer.
-        /// </summary>
-        public static IRescheduleTimeApplyer OldLessonBuilderFromScheduler()
+        public static IRescheduleTimeApplyer RescheduleTimeApplyer()
         {
             return new RescheduleTimeApplyer(LessonsServices(), LessonTimesFunctions());
         }
@@ -184,11 +180,7 @@ namespace TheInstructor
             return new ClientSearchFilterSingleItemReturn();
         }
 
-        /// <summary>
-        /// Returns the general DateTimeFromLessonAndTimeFetcher under the name
-        /// LessonEndDatetimeFetcher; LessonValuesMapper also obtains it through this method.
-        /// </summary>
-        public static IDateTimeFromLessonAndTimeFetcher LessonEndDatetimeFetcher()
+        public static IDateTimeFromLessonAndTimeFetcher DateTimeFromLessonAndTimeFetcher()
         {
             return new DateTimeFromLessonAndTimeFetcher();
         }
@@ -207,19 +199,19 @@ namespace TheInstructor
             return new CancellationMessageGenerator(LessonTimesFunctions());
         }
 
-        public static ILessonBookedSmsSender StudentSmsSender()
+        public static ILessonBookedSmsSender LessonBookedSmsSender()
         {
-            return new LessonBookedSmsSender(EventTracker(), ErrorTracker(), SmsClient(), MessageGenerator());
+            return new LessonBookedSmsSender(EventTracker(), ErrorTracker(), SmsClient(), LessonBookedSmsMessageGenerator());
         }
 
-        private static ILessonBookedSmsMessageGenerator MessageGenerator()
+        private static ILessonBookedSmsMessageGenerator LessonBookedSmsMessageGenerator()
         {
             return new LessonBookedSmsMessageGenerator(LessonTimesFunctions());
         }
 
         public static ILessonValuesMapper LessonValuesMapper()
         {
-            return new LessonValuesMapper(LessonEndDatetimeFetcher(), ColourSelector());
+            return new LessonValuesMapper(DateTimeFromLessonAndTimeFetcher(), ColourSelector());
         }
 
         public static IPriceCalculator PriceCalculator()
@@ -227,7 +219,7 @@ namespace TheInstructor
             return new PriceCalculator();
         }
 
-        public static ISmsLessonReminderSender SmsReminderSender()
+        public static ISmsLessonReminderSender SmsLessonReminderSender()
         {
             return new SmsLessonReminderSender(SmsClient(), ReminderSmsMessageGenerator());
         }
@@ -237,7 +229,7 @@ namespace TheInstructor
             return new ReminderSmsMessageGenerator(LessonTimesFunctions());
         }
 
-        private static IPermissionsChecker PermissionChecker()
+        private static IPermissionsChecker PermissionsChecker()
         {
             return new PermissionsChecker(ErrorTracker(), EventTracker());
         }
@@ -298,10 +290,10 @@ namespace TheInstructor
         {
             // Compression reads the file located by DbPathFetcher; restore writes back through a
             // separate DbPathFetcher, so both must resolve the same path.
-            return new CompressedDatabaseByteArrayFetcher(DatabaseCompressor(), DatabasebPathFetcher());
+            return new CompressedDatabaseByteArrayFetcher(DatabaseCompressor(), DbPathFetcher());
         }
 
-        private static IDbPathFetcher DatabasebPathFetcher()
+        private static IDbPathFetcher DbPathFetcher()
         {
             return new DbPathFetcher();
         }
@@ -338,7 +330,7 @@ namespace TheInstructor
 
         public static ICompressedDatabaseRestorer CompressedDatabaseRestorer()
         {
-            return new CompressedDatabaseRestorer(DatabaseDeCompressor(), DatabasebPathFetcher());
+            return new CompressedDatabaseRestorer(DatabaseDeCompressor(), DbPathFetcher());
         }
 
         public static ISubscriptionRenewDateChecker SubscriptionRenewDateChecker()

@@ -76,7 +76,7 @@ public class LessonTests
         var booked = Phone.Lesson(ann, day.AddHours(10));
         var other = Phone.Lesson(ann, day.AddHours(14));
         Phone.Lesson(ann, DateTime.Now.AddDays(-2));
-        Phone.Wait(diary.SetLessonListAndSetSchedular());
+        Phone.Wait(diary.SetLessonListAndSetScheduler());
 
         Assert.Equal(new[] { booked.Id.ToString(), other.Id.ToString() }, schedule.DataSource.Select(a => a.Notes).OrderBy(n => n));
         var appointment = schedule.DataSource.Single(a => a.Notes == booked.Id.ToString());

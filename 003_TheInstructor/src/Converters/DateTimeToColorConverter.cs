@@ -12,10 +12,9 @@ namespace TheInstructor.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is DateTime)
+            if (value is DateTime time)
             {
-                var time = (DateTime) value;
-                if (time < System.DateTime.Now)
+                if (time < DateTime.Now)
                     return Color.DarkBlue;
             }
 

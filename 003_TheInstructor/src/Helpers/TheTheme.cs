@@ -37,7 +37,7 @@ namespace TheInstructor.Helpers
         private static void ApplyLightTheme(NavigationPage mainPage, IEnvironment env)
         {
             env?.SetStatusBarColor(Color.FromHex("#116ea8"), true);
-            if (mainPage is null == false)
+            if (mainPage != null)
             {
                 mainPage.BarBackgroundColor = Color.FromHex("#116ea8");
                 mainPage.BarTextColor = Color.FromHex("#ffffff");
@@ -48,7 +48,7 @@ namespace TheInstructor.Helpers
         {
             // Same bar colors as the light theme; only the status bar flag differs.
             env?.SetStatusBarColor(Color.FromHex("#116ea8"), false);
-            if (mainPage is null == false)
+            if (mainPage != null)
             {
                 mainPage.BarBackgroundColor = Color.FromHex("#116ea8");
                 mainPage.BarTextColor = Color.FromHex("#ffffff");

@@ -26,7 +26,7 @@ namespace TheInstructor.ViewModels
         private readonly ILessonsServices _lessonsRepository = Factory.LessonsServices();
         private readonly ILessonValidator _lessonValidator = Factory.LessonValidator();
         private readonly ILessonChangedSmsSender _lessonChangedSmsSender = Factory.LessonChangedSmsSender();
-        private readonly IRescheduleTimeApplyer _rescheduleTimeApplyer = Factory.OldLessonBuilderFromScheduler();
+        private readonly IRescheduleTimeApplyer _rescheduleTimeApplyer = Factory.RescheduleTimeApplyer();
         private readonly IScheduleAppointmentFromLessonCreator _scheduleAppointmentFromLessonCreator = Factory.ScheduleAppointmentFromLessonCreator();
         private ScheduleView _scheduleView;
         private ICommand _monthView;
@@ -91,7 +91,7 @@ namespace TheInstructor.ViewModels
                 }
                 // Reloads from the repository on both the accepted and rejected paths, so the
                 // calendar matches stored data instead of the dragged position.
-                await SetLessonListAndSetSchedular();
+                await SetLessonListAndSetScheduler();
             }
             catch (Exception exception)
             {
@@ -326,7 +326,7 @@ namespace TheInstructor.ViewModels
         /// The list must be loaded before appointments are built, since the builder reads
         /// StudentLessonsList.
         /// </summary>
-        public async Task SetLessonListAndSetSchedular()
+        public async Task SetLessonListAndSetScheduler()
         {
             await SetLessonsList();
             await CreateAppointmentsInScheduler();

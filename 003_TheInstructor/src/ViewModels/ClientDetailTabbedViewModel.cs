@@ -119,10 +119,10 @@ namespace TheInstructor.ViewModels
                 if (IsBusy)
                     return;
                 IsBusy = true;
-                var res = await _lessonServices.GetAllLessonsByStudentId(SelectedClient.Id);
+                var lessons = await _lessonServices.GetAllLessonsByStudentId(SelectedClient.Id);
                 // Newest lessons come first, so a lesson starting at 10:00 today is listed above
                 // one that started at 09:00 yesterday.
-                Lessons = res.OrderByDescending(x => x.StartDateTime).ToList();
+                Lessons = lessons.OrderByDescending(x => x.StartDateTime).ToList();
             }
             catch (Exception ex)
             {
@@ -193,9 +193,9 @@ namespace TheInstructor.ViewModels
                 // reload.
                 if (SelectedClient.Id != 0)
                 {
-                    var clientRes = await _clientsServices.GetById(SelectedClient.Id);
+                    var client = await _clientsServices.GetById(SelectedClient.Id);
                     // A null result keeps the current student instead of clearing it.
-                    if (clientRes != null) SelectedClient = clientRes;
+                    if (client != null) SelectedClient = client;
                 }
 
                 // Stats, notes and performance were built from the constructor's model and are

@@ -3,6 +3,8 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using DataServices.Domain;
+using Services.HelperClasses;
+using Services.HelperClassesForDataServices;
 using Xamarin.Forms;
 
 using Application = Xamarin.Forms.Application;
@@ -17,17 +19,17 @@ namespace TheInstructor.ViewModels
         /// Services are obtained from the factory when the view model is constructed. Every
         /// instance therefore gets its own trackers, calculator, repository and note fetcher.
         /// </summary>
-        private readonly Services.HelperClasses.IErrorTracker _errorTracker = TheInstructor.Factory.ErrorTracker();
-        private readonly Services.HelperClasses.IEventTracker _eventTracker = TheInstructor.Factory.EventTracker();
+        private readonly IErrorTracker _errorTracker = Factory.ErrorTracker();
+        private readonly IEventTracker _eventTracker = Factory.EventTracker();
 
-        private readonly Services.HelperClasses.IProgressReportPercentageCalculator _percentageCalculator =
-            TheInstructor.Factory.ProgressReportPercentageCalculator();
+        private readonly IProgressReportPercentageCalculator _percentageCalculator =
+            Factory.ProgressReportPercentageCalculator();
 
-        private readonly Services.HelperClassesForDataServices.IProgressReportsServices _repository =
-            TheInstructor.Factory.ProgressReportServices();
+        private readonly IProgressReportsServices _repository =
+            Factory.ProgressReportServices();
 
-        private readonly Services.HelperClasses.ISectionNoteFetcher _sectionNoteFetcher =
-            TheInstructor.Factory.SectionNoteFetcher();
+        private readonly ISectionNoteFetcher _sectionNoteFetcher =
+            Factory.SectionNoteFetcher();
 
         private int _studentId;
         private ProgressReport _progressReport;

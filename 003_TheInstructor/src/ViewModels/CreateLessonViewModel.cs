@@ -47,7 +47,7 @@ namespace TheInstructor.ViewModels
         private readonly IClientSearchFilterSingleItemReturn _clientSearchFilter = Factory.ClientSearchFilterSingleItemReturn();
         private ClientDataModel _selectedStudent;
         private readonly ILessonCancellationSmsSender _lessonCancellationSmsSender = Factory.LessonCancellationSmsSender();
-        private readonly ILessonBookedSmsSender _lessonBookedSmsSender = Factory.StudentSmsSender();
+        private readonly ILessonBookedSmsSender _lessonBookedSmsSender = Factory.LessonBookedSmsSender();
         private readonly ILessonValuesMapper _lessonValuesMapper = Factory.LessonValuesMapper();
         private IPriceCalculator _priceCalculator = Factory.PriceCalculator();
         private ILessonTimesFunctions _lessonTimesFunctions = Factory.LessonTimesFunctions();
@@ -654,9 +654,9 @@ namespace TheInstructor.ViewModels
 
                     var bits = decimal.GetBits(fractional);
 
-                    var test = bits[3];
+                    var flags = bits[3];
 
-                    var bytes = BitConverter.GetBytes(test);
+                    var bytes = BitConverter.GetBytes(flags);
                     var decimalPlaces = bytes[2];
 
                     

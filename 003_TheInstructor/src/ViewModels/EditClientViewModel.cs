@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using TheInstructor.DataServices.Domain;
 using Services.HelperClasses;
 using Services.HelperClassesForDataServices;
@@ -169,7 +170,7 @@ namespace TheInstructor.ViewModels
         /// Deletes one lesson at a time, so an error partway through leaves the earlier lessons
         /// deleted and the later ones kept.
         /// </summary>
-        private async System.Threading.Tasks.Task DeleteFutureLessons()
+        private async Task DeleteFutureLessons()
         {
             try
             {
@@ -191,7 +192,7 @@ namespace TheInstructor.ViewModels
         /// Sends the current Id with the edited fields, so the save acts on the loaded record
         /// rather than creating a new one.
         /// </summary>
-        private async System.Threading.Tasks.Task SaveStudent()
+        private async Task SaveStudent()
         {
             try
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
 using TheInstructor.DataServices.Domain;
@@ -183,7 +184,7 @@ namespace TheInstructor.ViewModels
             IsBusy = false;
         }
 
-        private async System.Threading.Tasks.Task<List<ClientImportDataModel>> GetContactsList()
+        private async Task<List<ClientImportDataModel>> GetContactsList()
         {
             try
             {
@@ -197,7 +198,7 @@ namespace TheInstructor.ViewModels
             return new List<ClientImportDataModel>();
         }
 
-        private async System.Threading.Tasks.Task<List<ClientImportDataModel>> Filter()
+        private async Task<List<ClientImportDataModel>> Filter()
         {
             var clients = await _service.GetNotPassedClients();
 

@@ -53,7 +53,7 @@ namespace TheInstructor.ViewModels
                 // an empty list gives 0.
                 TotalRevenue = allLessons.Sum(x => x.Price);
                 SetMonthlyGraphTotalRevenue(allLessons);
-                SetMontlyGraphLessonsInPastCount(allLessons);
+                SetMonthlyGraphLessonsInPastCount(allLessons);
             }
             catch (System.Exception e)
             {
@@ -108,7 +108,7 @@ namespace TheInstructor.ViewModels
             }
         }
 
-        private void SetMontlyGraphLessonsInPastCount(List<LessonDataModel> lessons)
+        private void SetMonthlyGraphLessonsInPastCount(List<LessonDataModel> lessons)
         {
             try
             {

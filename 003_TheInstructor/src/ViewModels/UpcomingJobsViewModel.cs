@@ -20,7 +20,7 @@ namespace TheInstructor.ViewModels
         private readonly IEventTracker _eventTracker = Factory.EventTracker();
         private readonly ILessonsServices _lessonServices = Factory.LessonsServices();
         private readonly IClientsServices _clientsServices = Factory.ClientsServices();
-        private readonly ISmsLessonReminderSender _smsLessonReminderSender = Factory.SmsReminderSender();
+        private readonly ISmsLessonReminderSender _smsLessonReminderSender = Factory.SmsLessonReminderSender();
 
         /// <summary>
         /// Raises a change event only when a different list instance is assigned; Clear on the
@@ -79,9 +79,9 @@ namespace TheInstructor.ViewModels
             await Application.Current.MainPage.Navigation.PushAsync(page);
         }
 
-        private async void OpenLesson(LessonDataModel obj)
+        private async void OpenLesson(LessonDataModel lesson)
         {
-            var lessonPage = new CreateLessonPage(obj);
+            var lessonPage = new CreateLessonPage(lesson);
             await Application.Current.MainPage.Navigation.PushAsync(lessonPage);
         }
 

@@ -1,13 +1,12 @@
+using Xamarin.Forms;
+
 namespace TheInstructor.Views {
-    
-    
-    public partial class CalendarDetailPage : global::Xamarin.Forms.ContentPage {
-        
+    public partial class CalendarDetailPage : ContentPage {
         /// <summary>
         /// Sets no BindingContext, so bindings stay empty until a caller assigns one.
         /// </summary>
         public CalendarDetailPage() {
-            this.InitializeComponent();
+            InitializeComponent();
         }
     }
 }

@@ -37,7 +37,7 @@ namespace TheInstructor.Views
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            await _viewModel.CalendarViewModel.SetLessonListAndSetSchedular();
+            await _viewModel.CalendarViewModel.SetLessonListAndSetScheduler();
             // Task.Run moves the upcoming-list load off the UI thread, and it starts only after
             // the diary has finished loading.
             await Task.Run(() => _viewModel.UpcomingJobsViewModel.LoadLessons());

@@ -1,14 +1,13 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
 namespace TheInstructor.Views {
-    using System.Diagnostics.CodeAnalysis;
-    
-    
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class MonthlyLessonCount : global::Xamarin.Forms.ContentPage {
-        
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MonthlyLessonCount : ContentPage {
         public MonthlyLessonCount() {
             // Builds the chart from XAML; the binding needs a DashboardViewModel BindingContext to
             // show data.
-            this.InitializeComponent();
+            InitializeComponent();
         }
     }
 }

@@ -29,7 +29,7 @@ namespace TheInstructor.Views
                 // alternate between the two.
                 var culture = new System.Globalization.CultureInfo("fr-FR");
                 LocalizationResourceManager.Instance.SetCulture(culture);
-            };
+            }
         }
     }
 }

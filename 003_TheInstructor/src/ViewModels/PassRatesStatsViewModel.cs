@@ -19,7 +19,7 @@ namespace TheInstructor.ViewModels
         private int _numberOfPassedStudents;
         private readonly IErrorTracker _errorTracker = Factory.ErrorTracker();
         private readonly IEventTracker _eventTracker = Factory.EventTracker();
-        private readonly IAverageLessonCountCalculator _averageCalculator = Factory.AverageLessonCountFinder();
+        private readonly IAverageLessonCountCalculator _averageCalculator = Factory.AverageLessonCountCalculator();
         private readonly IClientsServices _clientRepository = Factory.ClientsServices();
 
         public PassRatesStatsViewModel()

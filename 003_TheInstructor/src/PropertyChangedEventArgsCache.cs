@@ -15,9 +15,3 @@ namespace TheInstructor
 		internal static readonly PropertyChangedEventArgs TotalRevenue = new PropertyChangedEventArgs ("TotalRevenue");
 	}
 }
-
-internal class TheInstructor_ProcessedByFody
-{
-	internal const string FodyVersion = "6.6.4.0";
-	internal const string PropertyChanged = "4.1.0.0";
-}

@@ -4,7 +4,6 @@ namespace TheInstructor.Views
 {
     public partial class ClientPerformancePage
     {
-        // performance
         private View CreatePerformanceSections()
         {
             // All paths resolve against the page's BindingContext through its PerformanceVm
